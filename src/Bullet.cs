@@ -1,0 +1,87 @@
+using UnityEngine;
+
+
+public class Bullet : MonoBehaviour {
+
+    public float speed;
+    public Transform Target;
+    public float Aggressivity;
+    public float AddMonsterAggressivity;
+    public int id;
+
+    public GameObject FireSputtering;
+    public Material Shuijing;
+
+
+    
+	void Start () {
+		
+	}
+
+    public void SetTarget(Transform _target)
+    {
+        Target = _target;
+    }
+
+    public void SetAggressivity(float _aggressivity)
+    {
+        AddMonsterAggressivity=_aggressivity;
+    }
+
+	void Update () {
+        if (id!=4)
+        {
+            try
+            {
+                transform.LookAt(Target.position);
+                transform.Translate(Vector3.forward * speed * Time.deltaTime);   //此处的 speed 可以让自己设置速度  
+            }
+            catch (System.Exception)
+            {
+                Destroy(gameObject);
+            }
+
+        }
+	}
+    private void OnTriggerEnter(Collider other)
+    {
+        if(other.gameObject.tag=="Monster"&&id==1)
+        {
+            float Die = Target.GetComponent<Moveing>().MonsterHP; Die -= (int)((float)Aggressivity*(Random.Range(0.7f,1.3f)));
+            Target.GetComponent<Moveing>().SetMonsterHP(Die);
+            Destroy(gameObject);
+        }
+        if (other.gameObject.tag == "Monster" && id == 3)
+        {
+            GameObject mFire = Instantiate(FireSputtering, other.gameObject.transform.position, Quaternion.identity);
+            float Die = Target.GetComponent<Moveing>().MonsterHP; Die -= (int)((float)Aggressivity * (Random.Range(0.7f, 1.3f)));
+            Target.GetComponent<Moveing>().SetMonsterHP(Die);
+            Destroy(mFire, 1.5f);
+            Destroy(gameObject);
+        }
+        if (other.gameObject.tag=="Player"&&id==2)
+        {
+            ReciveBluetooth.Instance.Hit();
+            DefensiveTowerGameManager.us._audio.PlayOneShot(DefensiveTowerGameManager.us._audioList[12]);
+            DefensiveTowerGameManager.us.BeHit(Aggressivity, false);
+            Destroy(this.gameObject);
+
+
+        }
+        if (other.gameObject.tag == "Monster"&&id==4)
+        {
+            print("-----------------");
+            float Die = other.gameObject.GetComponent<Moveing>().MonsterHP; Die -= (int)((float)Aggressivity * (Random.Range(0.7f, 1.3f)));
+            other.gameObject.GetComponent<Moveing>().SetMonsterHP(Die);
+
+            Destroy(this.gameObject);
+        }
+      
+    }
+    private void Rest_Color()
+    {
+        Shuijing.color = new Color(1,1,1, 1);
+
+
+    }
+}

@@ -1,0 +1,19 @@
+using UnityEngine;
+
+public class Galaxy_Rotation_01 : MonoBehaviour
+{
+
+    // Use this for initialization
+    void Start()
+    {
+
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+        transform.Rotate(Vector3.up * Time.deltaTime * -10);
+    }
+
+
+}

@@ -1,0 +1,8 @@
+/*
+Net code 's Protocol
+*/
+
+public interface IProto
+{
+    ushort ProtoCode { get; }
+}

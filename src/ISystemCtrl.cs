@@ -1,0 +1,4 @@
+public interface ISystemCtrl
+{
+    void OpenView(WindowUIType type);
+}

@@ -1,0 +1,13 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+public class InitSceneCtrl : MonoBehaviour
+{
+    
+
+	void Start()
+    {
+        SceneManager.LoadScene("loadGame");
+	}
+	
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public enum MessageViewType
+{
+    Ok,
+    Cancel,
+    OkAndCancel,
+    NoBtn
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public enum PrefabType
+{
+    Effect,
+    ItemPrefab,
+    RolePrefab,
+    UIPrefab_UIOther,
+    UIPrefab_UIWindowsChild
+}

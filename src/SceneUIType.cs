@@ -1,0 +1,6 @@
+public enum SceneUIType
+{
+    None,
+
+    Logon,
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public interface TF_IReusable
+{
+    void OnSpawned();
+    void OnUnSpawned();
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public enum WindowUIContainerType
+{
+    LT,
+    RT,
+    LB,
+    RB,
+    Center
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public enum WindowUIType
+{
+    None,
+    Logon,
+    Reg
+}

@@ -1,0 +1,13 @@
+using UnityEngine;
+
+public class zHitPoint : MonoBehaviour {
+
+	void Start () {
+	
+	}
+
+	void Update () {
+	
+	}
+
+}
