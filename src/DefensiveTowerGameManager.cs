@@ -196,6 +196,7 @@ public class DefensiveTowerGameManager : MonoBehaviour
         MS_GuideCtrl.Instance.StartGuide(On);
 
         InvokeRepeating("AAAA", 3, 3);
+        IsCatch = true;
     }
 
     private void AAAA()
@@ -286,7 +287,7 @@ public class DefensiveTowerGameManager : MonoBehaviour
 
             if (_monsterDegree == WaveNum)
             {
-                CancelInvoke();
+                CancelInvoke("JustCreat");
                 _monsterDegree = 0;
             }
 

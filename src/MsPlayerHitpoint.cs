@@ -27,7 +27,8 @@ public abstract class MsPlayerHitpoint : MonoBehaviour
                 };
             }
 
-            var fireObj = SingletonMono<TF_ObjectPoolMgr>.Instance.Spawn(FireEffectPrefab, monster.transform.position, Quaternion.identity);
+            var fireObj = SingletonMono<TF_ObjectPoolMgr>.Instance.Spawn(FireEffectPrefab, monster.transform.position, Quaternion.identity, null);
+            fireObj.GetComponent<MonsterFire>().Init(monster.transform);
             m_MonsterFireDic[monsterID] = fireObj;
 
             

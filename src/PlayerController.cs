@@ -158,6 +158,7 @@ public class PlayerController : MonoBehaviour
             firstAmmo_cur = firstAmmo_max;
             secondAmmo_cur = secondAmmo_max;
             shootCount = 60;
+            UISceneCommonView.Instance.KilledCount_SetGoalKillCount(shootCount);
         }
          
         yield return new WaitForSeconds(3);

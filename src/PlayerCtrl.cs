@@ -78,7 +78,7 @@ public class PlayerCtrl : MonoBehaviour
 
                 hasWeapons = new Weapon[2];
                 hasWeapons[0] = new Weapon(1, 50, 10, 60, bulletPrefab, true);
-                hasWeapons[1] = new Weapon(2, 100, 2, 60, bulletFollowPrefab);
+                hasWeapons[1] = new Weapon(2, 100, 2, 60, bulletFollowPrefab, false);
 
                 UISceneCommonView.Instance.AddHPSkill_Init(TK_ShieldCD);
                 UISceneCommonView.Instance.SwitchGunSkill_Init(TK_SwicthGunCD);
@@ -237,12 +237,12 @@ public class PlayerCtrl : MonoBehaviour
                 break;
 
             case Scene_TYPE.space:
-                currWeaponIndex++;
-                if (currWeaponIndex >= hasWeapons.Length)
+                int nextIndex = currWeaponIndex + 1;
+                if (nextIndex >= hasWeapons.Length)
                 {
-                    currWeaponIndex = 0;
+                    nextIndex = 0;
                 }
-                SwitchGunByIndex(currWeaponIndex);
+                SwitchGunByIndex(nextIndex);
                 break;
         }
     }

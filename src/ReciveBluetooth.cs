@@ -150,7 +150,7 @@ public class ReciveBluetooth : MonoBehaviour
             else if (gameType == GAMETYPE.坦克)
             {
                 //坦克射击
-                if (ArGameZombie.Player.gun_type == ArGameZombie.Player.GunType.Handgun)
+                if (ArGameZombie.Player.gun_type == ArGameZombie.GUN_TYPE.smallgun)
                 {
                     ArGameZombie.Player.Shoot();
                 }
@@ -162,7 +162,7 @@ public class ReciveBluetooth : MonoBehaviour
             else if (gameType == GAMETYPE.狙击)
             {
                 //狙击游戏射击
-                if (PlayerController.m_PlayerController.gun_type == PlayerController.GunType.Handgun)
+                if (PlayerController.m_PlayerController.gun_type == PlayerController.GUN_TYPE.smallgun)
                 {
                     PlayerController.m_PlayerController.SnipeGunShoot();
                 }
@@ -186,7 +186,7 @@ public class ReciveBluetooth : MonoBehaviour
             else if (gameType == GAMETYPE.战地)
             {
                 //狙击游戏射击
-                if (PlayerController.m_PlayerController.gun_type == PlayerController.GunType.Handgun)
+                if (PlayerController.m_PlayerController.gun_type == PlayerController.GUN_TYPE.smallgun)
                 {
                     PlayerController.m_PlayerController.Attack();
                 }
@@ -225,7 +225,7 @@ public class ReciveBluetooth : MonoBehaviour
             else if (gameType == GAMETYPE.坦克)
             {
                 //坦克停止射击
-                if (ArGameZombie.Player.gun_type == ArGameZombie.Player.GunType.Handgun)
+                if (ArGameZombie.Player.gun_type == ArGameZombie.GUN_TYPE.smallgun)
                 {
 
                 }
@@ -279,7 +279,7 @@ public class ReciveBluetooth : MonoBehaviour
             }
             else if (gameType == GAMETYPE.狙击)
             {
-                if (PlayerController.m_PlayerController.gun_type == PlayerController.GunType.Handgun)
+                if (PlayerController.m_PlayerController.gun_type == PlayerController.GUN_TYPE.smallgun)
                 {
                     PlayerController.m_PlayerController.ShootOpen();
                 }
@@ -418,19 +418,19 @@ public class ReciveBluetooth : MonoBehaviour
             obj1.localPosition = new Vector3(x, y, 11);
             if (obj1.localPosition.y < -1.5f)
             {
-                obj1.localPosition = new Vector3(obj1.localPosition.x, -1.5f, 0);
+                obj1.localPosition = new Vector3(obj1.localPosition.x, -1.5f, 11);
             }
             else if (obj1.localPosition.y > 1.5f)
             {
-                obj1.localPosition = new Vector3(obj1.localPosition.x, 1.5f, 0);
+                obj1.localPosition = new Vector3(obj1.localPosition.x, 1.5f, 11);
             }
             if (obj1.localPosition.x < -1.5f)
             {
-                obj1.localPosition = new Vector3(-1.5f, obj1.localPosition.y, 0);
+                obj1.localPosition = new Vector3(-1.5f, obj1.localPosition.y, 11);
             }
             else if (obj1.localPosition.x > 1.5f)
             {
-                obj1.localPosition = new Vector3(1.5f, obj1.localPosition.y, 0);
+                obj1.localPosition = new Vector3(1.5f, obj1.localPosition.y, 11);
             }
             obj.position = obj1.position;
         }

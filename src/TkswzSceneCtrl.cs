@@ -5,11 +5,6 @@ using UnityEngine;
 using DG.Tweening;
 using UnityStandardAssets.ImageEffects;
 
-public enum Scene_TYPE
-{
-    space, fish
-}
-
 public class TkswzSceneCtrl : MonoBehaviour
 {
 

@@ -1,0 +1,16 @@
+using System.IO;
+using UnityEngine;
+
+/// <summary>
+/// 文件读写工具
+/// </summary>
+public static class IOUtil
+{
+    /// <summary>
+    /// 读取整个文件
+    /// </summary>
+    public static byte[] GetBuffer(string fullPath)
+    {
+        return File.ReadAllBytes(fullPath);
+    }
+}

@@ -1,0 +1,114 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// 新手引导：依次显示每一步的内容，收到该步需要的枪数据后进入下一步，全部完成后回调
+/// </summary>
+public class MS_GuideCtrl : MonoBehaviour
+{
+    private static MS_GuideCtrl s_Instance;
+
+    /// <summary>
+    /// 其他脚本可能在本脚本Awake之前调用，所以先在场景中查找
+    /// </summary>
+    public static MS_GuideCtrl Instance
+    {
+        get
+        {
+            if (s_Instance == null)
+                s_Instance = FindObjectOfType<MS_GuideCtrl>();
+            return s_Instance;
+        }
+    }
+
+    /// <summary>
+    /// 引导面板
+    /// </summary>
+    [SerializeField]
+    private GameObject m_PanelGuide;
+
+    /// <summary>
+    /// 引导内容
+    /// </summary>
+    [SerializeField]
+    private Text m_TxtContent;
+
+    /// <summary>
+    /// 引导步骤
+    /// </summary>
+    [SerializeField]
+    private List<GuideItem> m_GuideItems = new List<GuideItem>();
+
+    private int m_StepIndex;
+    private Action m_OnComplete;
+    //是否已监听蓝牙数据
+    private bool m_IsListening;
+
+    private void Awake()
+    {
+        s_Instance = this;
+        if (m_PanelGuide == null)
+        {
+            m_PanelGuide = new GameObject("GuidePanel");
+            m_PanelGuide.transform.SetParent(transform, false);
+        }
+        if (m_TxtContent == null)
+        {
+            m_TxtContent = new GameObject("GuideContent").AddComponent<Text>();
+            m_TxtContent.transform.SetParent(m_PanelGuide.transform, false);
+        }
+        m_PanelGuide.SetActive(false);
+    }
+
+    private void Update()
+    {
+        //ReciveBluetooth可能在引导开始之后才初始化
+        if (m_OnComplete != null && !m_IsListening && ReciveBluetooth.Instance != null)
+        {
+            ReciveBluetooth.Instance.OnGetInput += OnGetInput;
+            m_IsListening = true;
+        }
+    }
+
+    /// <summary>
+    /// 开始引导，完成后调用onComplete
+    /// </summary>
+    public void StartGuide(Action onComplete)
+    {
+        m_OnComplete = onComplete ?? delegate { };
+        m_StepIndex = 0;
+        ShowStep();
+    }
+
+    private void OnGetInput(string data)
+    {
+        if (m_StepIndex < m_GuideItems.Count && data == m_GuideItems[m_StepIndex].NeedData)
+        {
+            m_StepIndex++;
+            ShowStep();
+        }
+    }
+
+    private void ShowStep()
+    {
+        if (m_StepIndex < m_GuideItems.Count)
+        {
+            m_PanelGuide.SetActive(true);
+            m_TxtContent.text = m_GuideItems[m_StepIndex].Content;
+            return;
+        }
+
+        //引导结束
+        if (m_IsListening)
+        {
+            ReciveBluetooth.Instance.OnGetInput -= OnGetInput;
+            m_IsListening = false;
+        }
+        m_PanelGuide.SetActive(false);
+        Action onComplete = m_OnComplete;
+        m_OnComplete = null;
+        onComplete();
+    }
+}

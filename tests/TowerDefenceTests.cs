@@ -1,0 +1,232 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+using Object = UnityEngine.Object;
+using Random = UnityEngine.Random;
+
+public class TowerDefenceTests : GameTest
+{
+    static DefensiveTowerGameManager M => DefensiveTowerGameManager.us;
+    static Moveing[] Wave => M.MonsterClone.Select(g => g.GetComponent<Moveing>()).ToArray();
+    static TowerAttack Tower(int id) => M.taList.Single(t => t.TowerID == id);
+    static bool Has(string line) => Engine.Lines.Contains(line);
+    static int Count(string clip) => Engine.Sounds.Count(s => s == clip);
+    static IEnumerable<int> HudTexts => Engine.Lines.Where(l => l.StartsWith("[ui] HUDText: -")).Select(l => int.Parse(l.Substring(15)));
+    static bool Alive(string name) => Object.FindObjectsOfType<Transform>().Any(t => t.name == name);
+
+    // the guide played through and the first wave born (seed 3: a ranged monster in the middle, a melee one at the side)
+    void Start(int seed = 3)
+    {
+        Load("TowerDefence");
+        Random.InitState(seed);
+        SkipGuide();
+        Until(() => M.MonsterClone.Count > 0, 5);
+    }
+
+    void Until(Func<bool> done, float seconds)
+    {
+        for (float t = 0; t < seconds && !done(); t += Dt) Engine.Step(Dt);
+        Assert.True(done());
+    }
+
+    // the phone turned to the monster, then the trigger pulled (asserts may follow before the next frame)
+    static void Shoot(Moveing m)
+    {
+        Camera.main.transform.LookAt(m.transform.position + Vector3.up * 1.5f);
+        Engine.SendMessage("ReciveBluetooth", "eee", "a");
+    }
+
+    // the next Random.Range(0, 1000) (a tower's repair roll) made to pass or fail
+    static void Roll(bool repair)
+    {
+        int s = 0;
+        for (; ; s++) { Random.InitState(s); if (Random.Range(0, 1000) >= 600 == repair) break; }
+        Random.InitState(s);
+    }
+
+    [Fact]
+    public void WavesSpawnStrongerMonstersEverySevenSecondsAndTheNextStartsWhenTheLastDies()
+    {
+        Start();
+        Assert.True(Has("[ui] CurWave: 1") && Has("[ui] KilledCount: 1/20"));
+        Assert.Equal(new[] { 30f, 30f }, Wave.Select(m => m.MonsterHP));
+        Assert.Equal(new[] { 10f, 10f }, Wave.Select(m => m._monsterAttack));
+        Run(2);
+        Assert.All(Wave, m => Assert.InRange(m.transform.position.z, 54, 59));   // walking to the exit
+        foreach (var m in Wave) { Shoot(m); Engine.Step(Dt); }
+        Engine.Step(Dt);
+        Assert.Empty(M.MonsterClone);
+        Run(0.5f);
+        Assert.True(Has("[ui] CheckPoint: 第  二  波"));
+        Until(() => M.MonsterClone.Count > 0, 8);
+        Assert.True(Has("[ui] CurWave: 2") && Has("[ui] KilledCount: 2/20"));
+        var boss = Object.FindObjectsOfType<Moveing>().Single(m => m.id == 4);
+        Assert.Equal(500, boss.MonsterHP);
+        Run(6.5f);
+        Assert.Equal(2, M.MonsterClone.Count);
+        Run(0.6f);
+        Assert.Equal(4, M.MonsterClone.Count);
+        Assert.Equal(new[] { 30f, 30f, 40f, 40f }, Wave.Select(m => m.MonsterHP));
+        Assert.Equal(11, Wave.Last()._monsterAttack);
+    }
+
+    [Fact]
+    public void FireHitsTheMonsterAimedAtAndReloadRefillsTheGun()
+    {
+        Start();
+        Assert.Equal(29, M.Bulletnum);   // the guide's shot
+        var m = Wave[0];
+        Shoot(m);
+        Assert.Equal(28, M.Bulletnum);
+        Assert.Equal(2, Count("td0"));   // with the guide's
+        Assert.InRange(HudTexts.Single(), 350, 650);
+        Assert.True(M._lineShoot.enabled && GameObject.Find("GunFire").GetComponent<MeshRenderer>().enabled);
+        Assert.True(Alive("Blood_Around(Clone)"));
+        Run(0.5f);
+        Assert.False(M._lineShoot.enabled || GameObject.Find("GunFire").GetComponent<MeshRenderer>().enabled);
+        Assert.True(m == null || m.MonsterHP <= 0);
+
+        for (int i = 0; i < 29; i++) Gun("a");
+        Assert.Equal(0, M.Bulletnum);
+        Assert.Equal(30, Count("td0"));
+        Assert.Equal(1, Count("td10"));   // the last pull is empty
+        Assert.True(Has("[ui] BulletBar: 0.00"));
+        Gun("b");
+        Assert.Equal(30, M.Bulletnum);
+        Assert.True(Has("[ui] BulletBar: 1.00"));
+        Gun("b");   // full: nothing
+        Assert.Equal(1, Count("td4"));
+        Assert.Equal(1, M.recordNum);
+    }
+
+    [Fact]
+    public void BowTowerShootsTheFirstQueuedAfterTheButtonAndTheDeadLeaveEveryQueue()
+    {
+        Start();
+        Until(() => Tower(1).Monster.Count == 2, 6);
+        Run(2);
+        Assert.Empty(Object.FindObjectsOfType<Bullet>());   // closed: no arrows
+        Assert.True(Engine.Tap("BowTower"));
+        Assert.True(M.IsBowOpen && M.ShowArrowTower.activeSelf);
+        var first = Tower(1).Monster[0].GetComponent<Moveing>();
+        var second = Tower(1).Monster[1];
+        Until(() => Object.FindObjectsOfType<Bullet>().Any(), 1.1f);
+        Assert.Equal(first.transform, Object.FindObjectsOfType<Bullet>().Single().Target);
+        Until(() => first.MonsterHP < 30, 2);
+        Assert.InRange(30 - first.MonsterHP, 14, 26);
+        Until(() => first.MonsterHP <= 0, 3);
+        Engine.Step(Dt);
+        Assert.All(M.taList, t => Assert.DoesNotContain(first.gameObject, t.Monster));
+        Assert.Equal(new[] { second }, Tower(1).Monster);
+        Assert.True(M.killNum == 1 && Has("[ui] Score: 1000"));
+        Assert.Equal(1, Count("td15"));
+        Until(() => second.GetComponent<Moveing>().MonsterHP < 30, 2);   // the next in queue is shot
+    }
+
+    [Fact]
+    public void ElectricZapsTheFirstQueuedWithLightningAndFireTowerShootsFire()
+    {
+        Start();
+        Run(20.1f - Time.time);
+        Until(() => Tower(3).Monster.Count > 0, 1);
+        Gun("c");
+        Until(() => Alive("FireSputtering(Clone)"), 2);
+        Assert.True(Tower(3).Monster[0].GetComponent<Moveing>().MonsterHP < 30);
+
+        Run(30.1f - Time.time);
+        Until(() => Tower(2).Monster.Count > 0, 1);
+        var target = Tower(2).Monster[0].GetComponent<Moveing>();
+        float hp = target.MonsterHP;
+        Gun("e");
+        Until(() => target.MonsterHP < hp, 1.1f);
+        Assert.InRange(hp - target.MonsterHP, 14, 26);
+        Assert.Equal(1, Count("td6"));
+        Engine.Step(Dt);
+        var bolt = Tower(2).Electric.GetComponent<LineRenderer>();
+        Assert.True(bolt.enabled);
+        Assert.Equal(target.transform.position, bolt.GetPosition(1));
+    }
+
+    [Fact]
+    public void FireAndElectricTowersOpenForTenSecondsOnTheirCoolDowns()
+    {
+        Start();
+        Gun("c");
+        Gun("e");
+        Assert.False(M.IsFireOpen || M.IsElectricOpen);   // both cool down from the start
+        Run(20.1f - Time.time);
+        Gun("c");
+        Gun("e");
+        Assert.True(M.IsFireOpen && M.ShowFireTower.activeSelf && !M.IsElectricOpen);
+        Run(9.8f);
+        Assert.True(M.IsFireOpen);
+        Gun("e");
+        Assert.True(M.IsElectricOpen && M.ShowElectricTower.activeSelf);
+        Run(0.3f);
+        Assert.False(M.IsFireOpen || M.ShowFireTower.activeSelf);
+        Gun("c");
+        Assert.False(M.IsFireOpen);   // 20 s from the last opening
+        Run(10);
+        Assert.False(M.IsElectricOpen || M.ShowElectricTower.activeSelf);
+    }
+
+    [Fact]
+    public void AnOpeningTowerRepairsTheHeadquartersFortyPercentOfTheTime()
+    {
+        Start();
+        M.HeadTowerHp = 500;
+        Run(20.1f - Time.time);
+        Roll(true);
+        Gun("c");
+        Assert.Equal(600, M.HeadTowerHp);
+        Assert.True(M.Chuizi.activeSelf && Has("[ui] HPBar: 0.60"));
+        Run(3);
+        Assert.InRange(Count("td16"), 6, 7);   // the hammer knocks every 0.5 s
+        Run(2.1f);
+        Assert.False(M.Chuizi.activeSelf);
+        Run(30.1f - Time.time);
+        Roll(false);
+        Engine.SendMessage("ReciveBluetooth", "eee", "e");
+        Assert.True(M.IsElectricOpen);
+        Assert.Equal(600, M.HeadTowerHp);
+    }
+
+    [Fact]
+    public void MonstersAtTheHeadquartersAttackOnTimersAndLowerItsHp()
+    {
+        Start();
+        var ranged = Wave.Single(m => m.id == 1);
+        Until(() => !ranged._MonsterPos.enabled, 30);   // stopped at the HeadquartersTower trigger
+        Assert.InRange(ranged.transform.position.z, 15, 18);
+        Until(() => Alive("MonsterBullet(Clone)"), 4.2f);
+        Until(() => M.HeadTowerHp < 1000, 2);
+        Assert.Equal(985, M.HeadTowerHp);   // the bullet's 15
+        Assert.Equal(new Color(1, 0, 0, 0), M.Shuijing.color);
+        Assert.Contains(150, HudTexts);
+        Assert.Contains("Move", Calls);
+        Run(1.1f);
+        Assert.Equal(Color.white, M.Shuijing.color);
+        var melee = Wave.Single(m => m.id != 1);
+        Until(() => !melee._MonsterPos.enabled, 10);
+        Assert.InRange(melee.transform.position.z, 5, 8);   // at the InHeadTower trigger
+        float hp = M.HeadTowerHp;
+        Run(3.6f);
+        Assert.Contains(100, HudTexts);   // Fs1Attack: its attack of 10
+        Assert.True(Has("[ui] TowerHp: " + ((M.HeadTowerHp) / 1000).ToString("0.00")));
+    }
+
+    [Fact]
+    public void HeadquartersFallingPlaysItsDeathThenTheLosePanel()
+    {
+        Start();
+        M.HeadTowerHp = 10;
+        Until(() => M.IsOver, 40);
+        Assert.True(M.HeadquartersTower.IsPlaying("death"));
+        Assert.False(Has("[ui] LevelOverTitle: 失败"));
+        Run(3.1f);
+        Assert.True(Has("[ui] LevelOverTitle: 失败") && Has("[ui] LevelOverScore: 得分: 0"));
+        Assert.Equal(1, Count("td7"));
+    }
+}
