@@ -29,8 +29,8 @@ public class JJBulletPlayer : MonoBehaviour
         if (id == 0)
             return;
         // Moves along its own forward axis at 50 units per second, so it reaches targetPos only if
-        // already aimed at it.
-        transform.Translate(Vector3.forward * 50 * Time.deltaTime);
+        // already aimed at it; the step stops at targetPos instead of passing it.
+        transform.Translate(Vector3.forward * Mathf.Min(50 * Time.deltaTime, Vector3.Distance(transform.position, targetPos)));
         if (Vector3.Distance(transform.position, targetPos) < 0.5f)
         {
             if (m_Explode)

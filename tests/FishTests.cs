@@ -60,9 +60,9 @@ public class FishTests : GameTest
     [Fact]
     public void HpDrainsEachSecondAndHealAddsATenthOncePerCoolDown()
     {
-        Start(10);
+        Start(30);
         int hp = Hp;
-        Assert.Equal(1000 - 5 * 10, hp);     // 1000 HP over the 3-minute limit: 5 a second
+        Assert.Equal(1000 - 5 * 30, hp);     // 1000 HP over the 3-minute limit: 5 a second
         Run(2);
         Assert.Equal(hp - 10, Hp);
         Gun("e");

@@ -153,9 +153,9 @@ public class OldFactoryTests : GameTest
         Run(2);
         Assert.False(blur.enabled);
         Assert.InRange(map.position.z, -45, -35);
-        Run(1.5f);
+        for (int i = 0; i < 60 && Alive.Length == 0; i++) Engine.Step(Dt);
         var m = Alive.First();
-        Assert.Contains(GameObject.FindGameObjectsWithTag("POS1"), p => Vector3.Distance(p.transform.position, m.transform.position) < 3);
+        Assert.Contains(GameObject.FindGameObjectsWithTag("POS1"), p => Vector3.Distance(p.transform.position, m.transform.position) < 0.5f);
         Assert.Equal(m.moveType == "crawl" ? 10 : m.moveType == "walk" ? 15 : 20, m.demage);
         Kill(10);
         Run(6.5f);

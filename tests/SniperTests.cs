@@ -56,7 +56,6 @@ public class SniperTests : JJTest
         var e0 = Ahead;
         Run(1.5f);
         Assert.InRange(e0.transform.position.z, e0.pos.transform.Find("dP").position.z - 1, e0.pos.transform.Find("dP").position.z);
-        Assert.DoesNotContain(Engine.Lines, l => l.StartsWith("Exception"));
     }
 
     [Fact]
@@ -94,6 +93,8 @@ public class SniperTests : JJTest
         Run(0.6f);
         Gun("a");
         Assert.NotNull(GameObject.Find("AttackGound(Clone)"));
+        Assert.True(Engine.Tap("ShowButton"));  // the touch screen's scope button
+        Assert.Equal(1, P.sight.alpha);
     }
 
     [Fact]
@@ -143,6 +144,7 @@ public class SniperTests : JJTest
         Assert.DoesNotContain("[ui] LevelOverTitle: 胜利", Engine.Lines);
         Kill(30);
         Assert.Contains("[ui] LevelOverTitle: 胜利", Engine.Lines);
+        Assert.DoesNotContain(Engine.Lines, l => l.StartsWith("Exception"));
     }
 
     [Fact]

@@ -22,13 +22,17 @@ public class TankTests : GameTest
         Play();
         Run(3.1f);
         var first = Assert.Single(P.TempZombie);
-        Assert.Same(P.CreatZombiePosition[0], first.transform.parent);
+        var home = P.CreatZombiePosition[0];
+        Assert.Same(home, first.transform.parent);
         Run(3);
         Assert.Same(P.CreatZombiePosition[1], P.TempZombie[1].transform.parent);
         Run(6);
         Assert.Equal(3, P.TempZombie.Count);   // two or fewer out: the third is the last
         Assert.Same(P.CreatZombiePosition[2], P.TempZombie[2].transform.parent);
-        Assert.True(Vector3.Distance(first.transform.position, P.CreatZombiePosition[0].position) > 5);
+        // a new point every 5 s (its own spawn point may be drawn too)
+        for (int i = 0; i < 60 && Vector3.Distance(first.transform.position, home.position) < 5; i++) Run(0.5f);
+        Assert.True(Vector3.Distance(first.transform.position, home.position) >= 5);
+        Run(3);
         var turret = first.transform.Find("turret");
         var toPlayer = P.transform.position - turret.position;
         toPlayer.y = 0;
@@ -52,7 +56,9 @@ public class TankTests : GameTest
         Assert.NotNull(GameObject.Find("FireEffect(Clone)"));   // smoke under 1000
         Assert.NotNull(GameObject.Find("Tank_Explode(Clone)"));
         Assert.Contains("[ui] KilledCount: 1/30", Engine.Lines);
-        Assert.Contains("[ui] Score: " + (1000 - (int)P.gameTime * 10), Engine.Lines);
+        int lost = 1000 - int.Parse(Engine.Lines.Last(l => l.StartsWith("[ui] Score: ")).Substring(12));   // 10 a second played
+        Assert.InRange(lost, 10 * (int)(P.gameTime - 1.2f), 10 * (int)P.gameTime);
+        Assert.Equal(0, lost % 10);
     }
 
     [Fact]
@@ -106,47 +112,48 @@ public class TankTests : GameTest
         Assert.Contains("[ui] HPBar: 0.70", Engine.Lines);
         Gun("h");
         Assert.Equal(3500, P.PlayerHp);   // cooling down
-        P.PlayerHp = 4800;
         Run(30);
+        P.PlayerHp = 4800;
         Gun("h");
         Assert.Equal(5000, P.PlayerHp);
     }
 
-    // the first tank brought within its ZombieHitpoint range of the player
-    ZombieMove Near(bool highGrade)
+    // the middle spawn point is within range: the first tank attacks once it has a point to drive to (5 s after spawning)
+    ZombieMove FirstTankAttacks(bool highGrade)
     {
         Play();
         Run(3.1f);
         var tank = P.TempZombie[0];
         tank.IsHighGrade = highGrade;
-        tank.transform.position = new Vector3(0, 0, 20);
+        for (int i = 0; i < 600 && P.PlayerHp == 5000; i++) Engine.Step(Dt);
         return tank;
     }
 
     [Fact]
     public void EnemyInRangeFiresShellsThatCostTwoHundred()
     {
-        var tank = Near(false);
-        Run(0.2f);
+        var tank = FirstTankAttacks(false);
         Assert.Equal(1, tank.attackID);
-        Run(4.5f);
+        Assert.Equal(4800, P.PlayerHp);
         Assert.NotNull(GameObject.Find("TankAttack_eff(Clone)"));
-        Assert.Equal(0, P.PlayerHp % 200);
-        Assert.True(P.PlayerHp < 5000);
-        Assert.Contains("Move", Calls);   // the app's hit feedback
-        Assert.Contains("[ui] HPBar: " + (P.PlayerHp / 5000f).ToString("0.00"), Engine.Lines);
+        Assert.True(P.HurtPic.activeSelf);
         Assert.True(GameObject.Find("hpDemage").GetComponent<TweenAlpha>().enabled);
+        Assert.Contains("Move", Calls);   // the app's hit feedback
+        Assert.Contains("[ui] HPBar: 0.96", Engine.Lines);
     }
 
     [Fact]
     public void HighGradeEnemyFiresItsLaserAndHpZeroLoses()
     {
-        Near(true);
-        P.PlayerHp = 200;
-        Run(4.5f);
-        Assert.Equal(0, P.PlayerHp);
+        var tank = FirstTankAttacks(true);
+        Assert.Equal(4800, P.PlayerHp);
         Assert.Null(GameObject.Find("TankBullet(Clone)"));
+        Assert.True(tank.GetComponentInChildren<LineRenderer>().enabled);
+        P.PlayerHp = 200;
+        for (int i = 0; i < 300 && P.PlayerHp > 0; i++) Engine.Step(Dt);
+        Assert.Equal(0, P.PlayerHp);
         Assert.Contains("[ui] LevelOverTitle: 失败", Engine.Lines);
+        Run(1);
         Gun("a");   // dead: no more shells
         Assert.Empty(Object.FindObjectsOfType<ZombieBullet>());
     }

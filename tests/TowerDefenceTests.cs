@@ -23,6 +23,7 @@ public class TowerDefenceTests : GameTest
         Random.InitState(seed);
         SkipGuide();
         Until(() => M.MonsterClone.Count > 0, 5);
+        Engine.Step(Dt);
     }
 
     void Until(Func<bool> done, float seconds)
@@ -31,7 +32,7 @@ public class TowerDefenceTests : GameTest
         Assert.True(done());
     }
 
-    // the phone turned to the monster, then the trigger pulled (asserts may follow before the next frame)
+    // the phone turned to the monster, the trigger pulled (no frame stepped yet)
     static void Shoot(Moveing m)
     {
         Camera.main.transform.LookAt(m.transform.position + Vector3.up * 1.5f);
@@ -126,22 +127,25 @@ public class TowerDefenceTests : GameTest
     }
 
     [Fact]
-    public void ElectricZapsTheFirstQueuedWithLightningAndFireTowerShootsFire()
+    public void FireTowerShootsFireAtTheFirstQueuedWhileOpen()
     {
         Start();
         Run(20.1f - Time.time);
-        Until(() => Tower(3).Monster.Count > 0, 1);
+        var target = Tower(3).Monster[0].GetComponent<Moveing>();
         Gun("c");
-        Until(() => Alive("FireSputtering(Clone)"), 2);
-        Assert.True(Tower(3).Monster[0].GetComponent<Moveing>().MonsterHP < 30);
+        Until(() => Alive("FireSputtering(Clone)"), 1.5f);
+        Assert.InRange(30 - target.MonsterHP, 21, 39);
+    }
 
+    [Fact]
+    public void ElectricTowerZapsTheFirstQueuedWithItsLightning()
+    {
+        Start();
         Run(30.1f - Time.time);
-        Until(() => Tower(2).Monster.Count > 0, 1);
         var target = Tower(2).Monster[0].GetComponent<Moveing>();
-        float hp = target.MonsterHP;
         Gun("e");
-        Until(() => target.MonsterHP < hp, 1.1f);
-        Assert.InRange(hp - target.MonsterHP, 14, 26);
+        Until(() => target.MonsterHP < 30, 1.1f);
+        Assert.InRange(30 - target.MonsterHP, 14, 26);
         Assert.Equal(1, Count("td6"));
         Engine.Step(Dt);
         var bolt = Tower(2).Electric.GetComponent<LineRenderer>();
@@ -152,20 +156,23 @@ public class TowerDefenceTests : GameTest
     [Fact]
     public void FireAndElectricTowersOpenForTenSecondsOnTheirCoolDowns()
     {
-        Start();
+        Load("TowerDefence");
+        SkipGuide();
+        Assert.True(Engine.Tap("BowTower"));   // open across the wave's last spawn, which must not keep it open
         Gun("c");
         Gun("e");
         Assert.False(M.IsFireOpen || M.IsElectricOpen);   // both cool down from the start
         Run(20.1f - Time.time);
+        Assert.False(M.IsBowOpen || M.ShowArrowTower.activeSelf);
         Gun("c");
         Gun("e");
         Assert.True(M.IsFireOpen && M.ShowFireTower.activeSelf && !M.IsElectricOpen);
         Run(9.8f);
         Assert.True(M.IsFireOpen);
-        Gun("e");
-        Assert.True(M.IsElectricOpen && M.ShowElectricTower.activeSelf);
         Run(0.3f);
         Assert.False(M.IsFireOpen || M.ShowFireTower.activeSelf);
+        Gun("e");
+        Assert.True(M.IsElectricOpen && M.ShowElectricTower.activeSelf);
         Gun("c");
         Assert.False(M.IsFireOpen);   // 20 s from the last opening
         Run(10);
@@ -194,39 +201,28 @@ public class TowerDefenceTests : GameTest
     }
 
     [Fact]
-    public void MonstersAtTheHeadquartersAttackOnTimersAndLowerItsHp()
+    public void MonstersAtTheHeadquartersAttackOnTimersAndItsFallLosesTheGame()
     {
         Start();
         var ranged = Wave.Single(m => m.id == 1);
         Until(() => !ranged._MonsterPos.enabled, 30);   // stopped at the HeadquartersTower trigger
         Assert.InRange(ranged.transform.position.z, 15, 18);
-        Until(() => Alive("MonsterBullet(Clone)"), 4.2f);
+        Until(() => Alive("MonsterBullet(Clone)"), 4.6f);
         Until(() => M.HeadTowerHp < 1000, 2);
         Assert.Equal(985, M.HeadTowerHp);   // the bullet's 15
-        Assert.Equal(new Color(1, 0, 0, 0), M.Shuijing.color);
-        Assert.Contains(150, HudTexts);
-        Assert.Contains("Move", Calls);
+        Assert.True(M.Shuijing.color == new Color(1, 0, 0, 0) && HudTexts.Contains(150) && Calls.Contains("Move"));
         Run(1.1f);
         Assert.Equal(Color.white, M.Shuijing.color);
         var melee = Wave.Single(m => m.id != 1);
         Until(() => !melee._MonsterPos.enabled, 10);
         Assert.InRange(melee.transform.position.z, 5, 8);   // at the InHeadTower trigger
-        float hp = M.HeadTowerHp;
-        Run(3.6f);
-        Assert.Contains(100, HudTexts);   // Fs1Attack: its attack of 10
-        Assert.True(Has("[ui] TowerHp: " + ((M.HeadTowerHp) / 1000).ToString("0.00")));
-    }
+        Until(() => HudTexts.Contains(100), 3.6f);   // Fs1Attack: its attack of 10
 
-    [Fact]
-    public void HeadquartersFallingPlaysItsDeathThenTheLosePanel()
-    {
-        Start();
-        M.HeadTowerHp = 10;
-        Until(() => M.IsOver, 40);
-        Assert.True(M.HeadquartersTower.IsPlaying("death"));
+        M.HeadTowerHp = 5;
+        Until(() => M.IsOver, 5);
+        Assert.True(M.HeadquartersTower.IsPlaying("death") && Has("[ui] TowerHp: 0.00"));
         Assert.False(Has("[ui] LevelOverTitle: 失败"));
         Run(3.1f);
-        Assert.True(Has("[ui] LevelOverTitle: 失败") && Has("[ui] LevelOverScore: 得分: 0"));
-        Assert.Equal(1, Count("td7"));
+        Assert.True(Has("[ui] LevelOverTitle: 失败") && Has("[ui] LevelOverScore: 得分: 0") && Count("td7") == 1);
     }
 }

@@ -218,7 +218,7 @@ public class WarmonsterTests : MsTest
         Run(1);
         Assert.Equal(15, far.transform.position.z, 0);
         Run(2.5f);
-        Assert.Equal(1000 - 35, M.curHP);
+        Assert.Equal(1000 - 15, M.curHP);
         Assert.Contains("右边", Engine.Lines);    // HurtPic turned to the side the bullet came from
         Assert.NotNull(GameObject.Find("hpDemage1").GetComponent<UITexture>().mainTexture);
     }

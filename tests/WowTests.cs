@@ -81,6 +81,7 @@ public class WowTests : JJTest
         }
         Assert.True(nearest < 1);
         Assert.True(Vector3.Distance(P.transform.position, new Vector3(0, 1, 60)) < 0.5f);
+        Assert.DoesNotContain(Engine.Lines, l => l.StartsWith("Exception"));
     }
 
     [Fact]

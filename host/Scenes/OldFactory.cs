@@ -35,7 +35,7 @@ public static partial class Scenes
         var flash = Kit.Add<JUR_GunFireFrameAnimation>(muzzle, f => Kit.Set(f, "m_Textures", new[] { Engine.Asset<Texture2D>("fire0"), Engine.Asset<Texture2D>("fire1") }));
         var fire = Kit.Obj("fireHitpoint", cam.transform, new Vector3(0, 0, 5));
         Kit.Box(fire, new Vector3(4, 3, 10), true).enabled = false;
-        
+        Kit.Add<HBPlayerHitPoint>(fire);
         fire.SetActive(false);
 
         var ui = Kit.Add<Camera>(Kit.Obj("uCamera", null, new Vector3(0, 0, -100)), c => c.orthographic = true);

@@ -99,6 +99,10 @@ public static partial class Scenes
             x.positions2 = JJPositions("posB", null, 90);
             x.positions3 = wow ? JJPositions("posD", null, 210) : new GameObject[0];
         });
+        Kit.Add<Button>(Kit.Obj("ShowButton", uiRoot.transform)).onClick.AddListener(pc.onShowButtonPressed);
+        // the NGUI tweens' On Finished callbacks, as set in the Inspector
+        sight.GetComponent<TweenScale>().onFinished.Add(new EventDelegate(pc, "onSightFinishScale"));
+        sightBG.GetComponent<TweenPosition>().onFinished.Add(new EventDelegate(pc, "onSightPositionChanged"));
         JJPositions("posA", "POS", 30);
         JJPositions("posC", "POS1", 150);
         return pc;

@@ -1,7 +1,8 @@
 using UnityEngine;
 
 // Tank (坦克): the player's tank (ArGameZombie, TankMoveController) at (0,1.5,0) facing +z on the ground, the camera rig on it,
-// three spawn points ahead (each a PositionManager with two points nearer the player) and the enemy tanks tank1..5 (4, 5 laser).
+// three spawn points ahead (each a PositionManager with two points nearer the player; the middle one and its points are
+// within a tank's attack range of the player) and the enemy tanks tank1..5 (4, 5 laser).
 public static partial class Scenes
 {
     static void Tank()
@@ -11,8 +12,7 @@ public static partial class Scenes
         // effects nothing in src destroys delete themselves
         foreach (var n in new[] { "Explosion", "TankAttack_eff", "GroundHit_01" })
             Kit.Prefab(GameType.Tank, PrefabType.Effect, n, go => Kit.Add<WFX_Demo_DeleteAfterDelay>(go, d => d.delay = 2));
-        Kit.Prefab(GameType.Tank, PrefabType.Effect, "Die", go => Kit.Add<ParticleSystem>(go));
-        Kit.Prefab(GameType.Tank, PrefabType.Effect, "FireEffect", go => Kit.Add<ParticleSystem>(go));
+        foreach (var n in new[] { "Die", "FireEffect" }) Kit.Prefab(GameType.Tank, PrefabType.Effect, n, go => { });
         Kit.Prefab(GameType.Tank, PrefabType.Effect, "Tank_Explode", go =>
         {
             Kit.Obj("ExplodePoint", go.transform, new Vector3(0, -0.5f, 0));
@@ -55,9 +55,9 @@ public static partial class Scenes
         var spawns = new System.Collections.Generic.List<Transform>();
         foreach (var x in new[] { 0, -25, 25 })
         {
-            var p = Kit.Obj("CreatZombiePosition" + spawns.Count, null, new Vector3(x, 0, x == 0 ? 45 : 40));
-            Kit.Obj("pos0", p.transform, new Vector3(-12, 0, -20));
-            Kit.Obj("pos1", p.transform, new Vector3(12, 0, -20));
+            var p = Kit.Obj("CreatZombiePosition" + spawns.Count, null, new Vector3(x, 0, x == 0 ? 25 : 40));
+            Kit.Obj("pos0", p.transform, new Vector3(-12, 0, -15));
+            Kit.Obj("pos1", p.transform, new Vector3(12, 0, -15));
             Kit.Add<PositionManager>(p);
             spawns.Add(p.transform);
         }

@@ -8,7 +8,7 @@ public static partial class Scenes
     {
         var (m, ui) = MsScene(GameType.Warmonster, ReciveBluetooth.GAMETYPE.魔兽追猎, MsCreatMonster.SceneType.ms, "green_blood_big");
         // msMonster1..3 bite, 4 breathes fire, 5 throws monsterBullet from afar
-        for (int i = 1; i <= 5; i++) MsMonsterPrefab(GameType.Warmonster, "msMonster" + i, i == 5 ? 1 : i == 4 ? 2 : 0, 60 + 20 * i, 10 + 5 * i);
+        for (int i = 1; i <= 5; i++) MsMonsterPrefab(GameType.Warmonster, "msMonster" + i, i == 5 ? 1 : i == 4 ? 2 : 0, 60 + 20 * i, 5 + 2 * i);
         var ak = MsGun<GunAK47_Warmonster>(m, "GunAK47", 30, 20);
         Kit.Set(ak, "uCamera", ui);
         Kit.Set(ak, "zxUI", m.myUIPoint);

@@ -7,7 +7,7 @@ public static partial class Scenes
     {
         var (m, ui) = MsScene(GameType.Zombie, ReciveBluetooth.GAMETYPE.丧尸, MsCreatMonster.SceneType.ss, "green_blood");
         // Zombie1..6 bite, 7 throws monsterBullet from afar
-        for (int i = 1; i <= 7; i++) MsMonsterPrefab(GameType.Zombie, "Zombie" + i, i == 7 ? 1 : 0, 50 + 10 * i, 10 + 2 * i);
+        for (int i = 1; i <= 7; i++) MsMonsterPrefab(GameType.Zombie, "Zombie" + i, i == 7 ? 1 : 0, 50 + 10 * i, 5 + i);
         Kit.Prefab(GameType.Zombie, PrefabType.Effect, "MonsterFire", go => Kit.Add<MonsterFire>(go, f => f.lifeTime = 2));
         var ak = MsGun<GunAK47_Zombie>(m, "GunAK47", 30, 20);
         Kit.Set(ak, "uCamera", ui);

@@ -358,8 +358,9 @@ namespace UnityEngine
                 }
             var old = s_Pairs;
             s_Pairs = now;
+            // as in Unity, a collider disabled, deactivated or destroyed inside a trigger sends no exit
             foreach (var kv in old)
-                if (!now.ContainsKey(kv.Key) && kv.Value.trigger)
+                if (!now.ContainsKey(kv.Key) && kv.Value.trigger && Present(kv.Value.a) && Present(kv.Value.b))
                 {
                     Send(kv.Value.ga, kv.Value.a, "OnTriggerExit", kv.Value.b);
                     Send(kv.Value.gb, kv.Value.b, "OnTriggerExit", kv.Value.a);
@@ -391,6 +392,8 @@ namespace UnityEngine
                     Send(b.gameObject, null, "OnCollisionStay2D", new Collision2D { collider = a, otherCollider = b });
                 }
         }
+
+        static bool Present(Collider c) { return c && c.enabled && c.gameObject.activeInHierarchy; }
 
         // the Collision that `self` receives: the other collider and the point on it nearest to self
         static Collision Contact(Collider self, Collider other)

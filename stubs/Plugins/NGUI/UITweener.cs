@@ -1,4 +1,5 @@
 // Stand-in of NGUI (Tasharen, 3.x) tweens: UITweener and the TweenAlpha/TweenPosition/TweenScale that src drives.
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -12,6 +13,8 @@ public abstract class UITweener : MonoBehaviour
     public Style style = Style.Once;
     public float delay = 0f;
     public float duration = 1f;
+    /// <summary>Called when a Once tween reaches its end (set in the Inspector, here by the scene data).</summary>
+    public List<EventDelegate> onFinished = new List<EventDelegate>();
 
     float mFactor;
     float mDelayLeft;
@@ -60,6 +63,7 @@ public abstract class UITweener : MonoBehaviour
             mFactor = 1f;
             OnUpdate(1f);
             enabled = false;
+            foreach (EventDelegate d in onFinished.ToArray()) d.Execute();
             return;
         }
         OnUpdate(mFactor);
@@ -67,6 +71,24 @@ public abstract class UITweener : MonoBehaviour
 
     /// <summary>Applies the value at progress `factor` (0 = from, 1 = to).</summary>
     protected abstract void OnUpdate(float factor);
+}
+
+/// <summary>A method of a component, called by name (NGUI's Inspector-set callbacks).</summary>
+public class EventDelegate
+{
+    public MonoBehaviour target;
+    public string methodName;
+
+    public EventDelegate(MonoBehaviour target, string methodName)
+    {
+        this.target = target;
+        this.methodName = methodName;
+    }
+
+    public void Execute()
+    {
+        if (target != null) target.GetType().GetMethod(methodName).Invoke(target, null);
+    }
 }
 
 public class TweenAlpha : UITweener
