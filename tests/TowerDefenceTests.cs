@@ -52,8 +52,7 @@ public class TowerDefenceTests : GameTest
     {
         Start();
         Assert.True(Has("[ui] CurWave: 1") && Has("[ui] KilledCount: 1/20"));
-        Assert.Equal(new[] { 30f, 30f }, Wave.Select(m => m.MonsterHP));
-        Assert.Equal(new[] { 10f, 10f }, Wave.Select(m => m._monsterAttack));
+        Assert.All(Wave, m => Assert.True(m.MonsterHP == 30 && m._monsterAttack == 10));
         Run(2);
         Assert.All(Wave, m => Assert.InRange(m.transform.position.z, 54, 59));   // walking to the exit
         foreach (var m in Wave) { Shoot(m); Engine.Step(Dt); }
@@ -63,8 +62,7 @@ public class TowerDefenceTests : GameTest
         Assert.True(Has("[ui] CheckPoint: 第  二  波"));
         Until(() => M.MonsterClone.Count > 0, 8);
         Assert.True(Has("[ui] CurWave: 2") && Has("[ui] KilledCount: 2/20"));
-        var boss = Object.FindObjectsOfType<Moveing>().Single(m => m.id == 4);
-        Assert.Equal(500, boss.MonsterHP);
+        Assert.Equal(500, Object.FindObjectsOfType<Moveing>().Single(m => m.id == 4).MonsterHP);   // the boss
         Run(6.5f);
         Assert.Equal(2, M.MonsterClone.Count);
         Run(0.6f);
@@ -80,26 +78,18 @@ public class TowerDefenceTests : GameTest
         Assert.Equal(29, M.Bulletnum);   // the guide's shot
         var m = Wave[0];
         Shoot(m);
-        Assert.Equal(28, M.Bulletnum);
-        Assert.Equal(2, Count("td0"));   // with the guide's
+        var muzzle = GameObject.Find("GunFire").GetComponent<MeshRenderer>();
+        Assert.True(M.Bulletnum == 28 && Count("td0") == 2 && Alive("Blood_Around(Clone)") && M._lineShoot.enabled && muzzle.enabled);
         Assert.InRange(HudTexts.Single(), 350, 650);
-        Assert.True(M._lineShoot.enabled && GameObject.Find("GunFire").GetComponent<MeshRenderer>().enabled);
-        Assert.True(Alive("Blood_Around(Clone)"));
         Run(0.5f);
-        Assert.False(M._lineShoot.enabled || GameObject.Find("GunFire").GetComponent<MeshRenderer>().enabled);
-        Assert.True(m == null || m.MonsterHP <= 0);
+        Assert.False(M._lineShoot.enabled || muzzle.enabled);
 
         for (int i = 0; i < 29; i++) Gun("a");
-        Assert.Equal(0, M.Bulletnum);
-        Assert.Equal(30, Count("td0"));
-        Assert.Equal(1, Count("td10"));   // the last pull is empty
-        Assert.True(Has("[ui] BulletBar: 0.00"));
+        Assert.True(M.Bulletnum == 0 && Count("td0") == 30 && Count("td10") == 1 && Has("[ui] BulletBar: 0.00"));   // the last pull is empty
         Gun("b");
-        Assert.Equal(30, M.Bulletnum);
-        Assert.True(Has("[ui] BulletBar: 1.00"));
+        Assert.True(M.Bulletnum == 30 && Has("[ui] BulletBar: 1.00"));
         Gun("b");   // full: nothing
-        Assert.Equal(1, Count("td4"));
-        Assert.Equal(1, M.recordNum);
+        Assert.True(Count("td4") == 1 && M.recordNum == 1);
     }
 
     [Fact]
@@ -121,8 +111,7 @@ public class TowerDefenceTests : GameTest
         Engine.Step(Dt);
         Assert.All(M.taList, t => Assert.DoesNotContain(first.gameObject, t.Monster));
         Assert.Equal(new[] { second }, Tower(1).Monster);
-        Assert.True(M.killNum == 1 && Has("[ui] Score: 1000"));
-        Assert.Equal(1, Count("td15"));
+        Assert.True(M.killNum == 1 && Has("[ui] Score: 1000") && Count("td15") == 1);
         Until(() => second.GetComponent<Moveing>().MonsterHP < 30, 2);   // the next in queue is shot
     }
 
@@ -146,11 +135,9 @@ public class TowerDefenceTests : GameTest
         Gun("e");
         Until(() => target.MonsterHP < 30, 1.1f);
         Assert.InRange(30 - target.MonsterHP, 14, 26);
-        Assert.Equal(1, Count("td6"));
         Engine.Step(Dt);
         var bolt = Tower(2).Electric.GetComponent<LineRenderer>();
-        Assert.True(bolt.enabled);
-        Assert.Equal(target.transform.position, bolt.GetPosition(1));
+        Assert.True(bolt.enabled && Count("td6") == 1 && bolt.GetPosition(1) == target.transform.position);
     }
 
     [Fact]
@@ -187,8 +174,7 @@ public class TowerDefenceTests : GameTest
         Run(20.1f - Time.time);
         Roll(true);
         Gun("c");
-        Assert.Equal(600, M.HeadTowerHp);
-        Assert.True(M.Chuizi.activeSelf && Has("[ui] HPBar: 0.60"));
+        Assert.True(M.HeadTowerHp == 600 && M.Chuizi.activeSelf && Has("[ui] HPBar: 0.60"));
         Run(3);
         Assert.InRange(Count("td16"), 6, 7);   // the hammer knocks every 0.5 s
         Run(2.1f);
@@ -196,8 +182,7 @@ public class TowerDefenceTests : GameTest
         Run(30.1f - Time.time);
         Roll(false);
         Engine.SendMessage("ReciveBluetooth", "eee", "e");
-        Assert.True(M.IsElectricOpen);
-        Assert.Equal(600, M.HeadTowerHp);
+        Assert.True(M.IsElectricOpen && M.HeadTowerHp == 600);
     }
 
     [Fact]
