@@ -22,14 +22,7 @@ public static partial class Scenes
         rb.obj1 = Kit.Obj("CrossPoint1", cam.transform, new Vector3(0, 0, 11)).transform;
 
         var ui = Kit.Add<Camera>(Kit.Obj("uCamera", null, new Vector3(0, 0, -100)), c => c.orthographic = true);
-        foreach (var n in new[] { "hpDemage", "hpDemage1", "hpDemage2", "hpDemage3" })
-        {
-            var go = Kit.Obj(n, ui.transform);
-            if (n == "hpDemage1") Kit.Add<UITexture>(go);
-            Kit.Add<TweenAlpha>(go, t => { t.from = 1; t.to = 0; t.enabled = false; });
-        }
-        var hurt = Kit.Obj("HurtPic", ui.transform);
-        hurt.SetActive(false);
+        var hurt = Kit.Overlays(ui, "hpDemage", "hpDemage1", "hpDemage2", "hpDemage3");
         var p = Kit.Add<JUR_PlayerCtrl>(cam.gameObject, x =>
         {
             x.CrossPoint = rb.obj;
@@ -94,22 +87,12 @@ public static partial class Scenes
         });
     }
 
-    // a gun held by the camera: Animator with a Reload state, muzzle, muzzle effect, pooled bullet, the crosshair's cameras
+    // a Jurassic gun also aims its crosshair through the NGUI camera
     static T JurGun<T>(JUR_PlayerCtrl p, Camera ui, string name, int maxBullet, float attack) where T : GunBase
     {
-        var go = Kit.Obj(name, p.transform, new Vector3(0.3f, -0.3f, 0.5f));
-        var anim = Kit.Add<Animator>(go);
-        anim.AddState("Idle", 1);
-        anim.AddState("Reload", 1.5f, "Reload");
-        return Kit.Add<T>(go, g =>
-        {
-            g.MaxBullet = maxBullet;
-            g.Attack = attack;
-            Kit.Set(g, "m_Muzzle", Kit.Obj("Muzzle", go.transform, new Vector3(0, 0, 1)).transform);
-            Kit.Set(g, "m_ShootEff", Kit.Obj("ShootEff", go.transform));
-            Kit.Set(g, "m_BulletPrefb", Engine.Prefab("Bullet", b => Kit.Add<NormalBullet>(b)));
-            Kit.Set(g, "uCamera", ui);
-            Kit.Set(g, "zxUI", p.zxUI);
-        });
+        var g = Kit.Gun<T>(p.transform, name, maxBullet, attack, true);
+        Kit.Set(g, "uCamera", ui);
+        Kit.Set(g, "zxUI", p.zxUI);
+        return g;
     }
 }

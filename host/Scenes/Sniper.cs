@@ -2,17 +2,17 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityStandardAssets.ImageEffects;
 
-// Sniper (狙击). JJScene, JJGun are shared with Wow (战地): both run PlayerController/SniperMove on the JJEnemy prefabs.
+// Sniper (狙击). JJScene is shared with Wow (战地): both run PlayerController/SniperMove on the JJEnemy prefabs.
 public static partial class Scenes
 {
     static void Sniper()
     {
         var p = JJScene(GameType.Sniper, ReciveBluetooth.GAMETYPE.狙击, 2);
         Kit.Prefab(GameType.Sniper, PrefabType.ItemPrefab, "bulletJJ", go => Kit.Add<JJBulletPlayer>(go));
-        var grenade = JJGun<GunGrenadeLuncher>(p, "GunGrenadeLuncher", 5, 0);
+        var grenade = Kit.Gun<GunGrenadeLuncher>(p.mainCamera.transform, "GunGrenadeLuncher", 5, 0, false);
         Kit.Set(grenade, "m_NGUICamera", p.uCamera);
         grenade.m_ZX = p.zx;
-        Kit.Set(p, "m_Guns", new GunBase[] { JJGun<GunSniper>(p, "GunSniper", 0, 0), grenade });
+        Kit.Set(p, "m_Guns", new GunBase[] { Kit.Gun<GunSniper>(p.mainCamera.transform, "GunSniper", 0, 0, false), grenade });
     }
 
     // The player ("Player": PlayerController, SniperMove, the gyro camera) at (0,1,0) looking along +z, the ground, a bucket,
@@ -118,22 +118,5 @@ public static partial class Scenes
             Kit.Obj("dP", list[i].transform, new Vector3(0, 0, 6));
         }
         return list;
-    }
-
-    // a gun held before the camera: Animator (Idle, Shoot while IsShoot, Reload), muzzle and muzzle effect
-    static T JJGun<T>(PlayerController p, string name, int maxBullet, float attack) where T : GunBase
-    {
-        var go = Kit.Obj(name, p.mainCamera.transform, new Vector3(0.3f, -0.3f, 0.5f));
-        var anim = Kit.Add<Animator>(go);
-        anim.AddState("Idle", 1);
-        anim.AddState("Shoot", 0.3f, null, "IsShoot", true);
-        anim.AddState("Reload", 1.5f, "Reload");
-        return Kit.Add<T>(go, g =>
-        {
-            g.MaxBullet = maxBullet;
-            g.Attack = attack;
-            Kit.Set(g, "m_Muzzle", Kit.Obj("Muzzle", go.transform, new Vector3(0, 0, 1)).transform);
-            Kit.Set(g, "m_ShootEff", Kit.Obj("ShootEff", go.transform));
-        });
     }
 }

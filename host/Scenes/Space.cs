@@ -38,14 +38,7 @@ public static partial class Scenes
         Kit.Add<Skybox>(cam.gameObject, s => s.enabled = false);
 
         var ui = Kit.Add<Camera>(Kit.Obj("uCamera", Kit.Obj("UI Root", null, new Vector3(0, 1000, 0)).transform), c => { c.orthographic = true; c.orthographicSize = 1; });
-        foreach (var n in new[] { "hpDemage", "hpDemage1" })
-        {
-            var go = Kit.Obj(n, ui.transform);
-            if (n == "hpDemage1") Kit.Add<UITexture>(go);
-            Kit.Add<TweenAlpha>(go, t => { t.from = 1; t.to = 0; t.enabled = false; });
-        }
-        var hurt = Kit.Obj("HurtPic", ui.transform);
-        hurt.SetActive(false);
+        var hurt = Kit.Overlays(ui, "hpDemage", "hpDemage1");
 
         var zx = Kit.Obj("MsZXController");
         var cgun = Kit.Add<Animator>(Kit.Obj("ZxTankCGun", zx.transform));

@@ -27,14 +27,7 @@ public static partial class Scenes
         Kit.Box(Kit.Obj("Ground", null, new Vector3(0, -0.5f, 0), "gound"), new Vector3(400, 1, 400));
 
         var ui = Kit.Add<Camera>(Kit.Obj("UICamera", null, new Vector3(0, -1000, -10)), c => { c.orthographic = true; c.orthographicSize = 1; });
-        foreach (var n in new[] { "hpDemage", "hpDemage1" })
-        {
-            var go = Kit.Obj(n, ui.transform);
-            if (n == "hpDemage1") Kit.Add<UITexture>(go);
-            Kit.Add<TweenAlpha>(go, t => { t.from = 1; t.to = 0; t.enabled = false; });
-        }
-        var hurt = Kit.Obj("HurtPic", ui.transform);
-        hurt.SetActive(false);
+        var hurt = Kit.Overlays(ui, "hpDemage", "hpDemage1");
         var uiPoint = Kit.Obj("zxUI", ui.transform).transform;
 
         var zx = Kit.Obj("MsZXController", ui.transform);

@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.AI;
 
-// Warmonster (魔兽追猎). MsScene, MsMonsterPrefab and MsGun are shared with Zombie (丧尸): both run MsManager/MsCreatMonster.
+// Warmonster (魔兽追猎). MsScene and MsMonsterPrefab are shared with Zombie (丧尸): both run MsManager/MsCreatMonster.
 public static partial class Scenes
 {
     static void Warmonster()
@@ -9,10 +9,10 @@ public static partial class Scenes
         var (m, ui) = MsScene(GameType.Warmonster, ReciveBluetooth.GAMETYPE.魔兽追猎, MsCreatMonster.SceneType.ms, "green_blood_big");
         // msMonster1..3 bite, 4 breathes fire, 5 throws monsterBullet from afar
         for (int i = 1; i <= 5; i++) MsMonsterPrefab(GameType.Warmonster, "msMonster" + i, i == 5 ? 1 : i == 4 ? 2 : 0, 60 + 20 * i, 5 + 2 * i);
-        var ak = MsGun<GunAK47_Warmonster>(m, "GunAK47", 30, 20);
+        var ak = Kit.Gun<GunAK47_Warmonster>(m.transform, "GunAK47", 30, 20, true);
         Kit.Set(ak, "uCamera", ui);
         Kit.Set(ak, "zxUI", m.myUIPoint);
-        var gatlin = MsGun<GunGatlin_Warmonster>(m, "GunGatlin", 100, 30);
+        var gatlin = Kit.Gun<GunGatlin_Warmonster>(m.transform, "GunGatlin", 100, 30, true);
         Kit.Set(gatlin, "m_ZxHelper", m.transform);
         Kit.Set(m, "m_Guns", new GunBase[] { ak, gatlin });
     }
@@ -33,14 +33,7 @@ public static partial class Scenes
         rb.obj1 = Kit.Obj("CrossPoint1", cam.transform, new Vector3(0, 0, 11)).transform;
 
         var ui = Kit.Add<Camera>(Kit.Obj("uCamera", null, new Vector3(0, 0, -100)), c => c.orthographic = true);
-        foreach (var n in new[] { "hpDemage", "hpDemage1", "hpDemage2", "hpDemage3" })
-        {
-            var go = Kit.Obj(n, ui.transform);
-            if (n == "hpDemage1") Kit.Add<UITexture>(go);
-            Kit.Add<TweenAlpha>(go, t => { t.from = 1; t.to = 0; t.enabled = false; });
-        }
-        var hurt = Kit.Obj("HurtPic", ui.transform);
-        hurt.SetActive(false);
+        var hurt = Kit.Overlays(ui, "hpDemage", "hpDemage1", "hpDemage2", "hpDemage3");
         var m = Kit.Add<MsManager>(cam.gameObject, x =>
         {
             x.CrossPoint = rb.obj;
@@ -114,24 +107,6 @@ public static partial class Scenes
                 attack.Event(0.3f, "FireAttack").Event(0.8f, "FireAttack1");
             }
             else attack.Event(0.4f, "NearAttack").Event(0.7f, "NearAttack_reset");
-        });
-    }
-
-    // a gun held by the camera: Animator with a Reload state, muzzle, muzzle effect, pooled bullet (not the flamethrower)
-    static T MsGun<T>(MsManager m, string name, int maxBullet, float attack) where T : GunBase
-    {
-        var go = Kit.Obj(name, m.transform, new Vector3(0.3f, -0.3f, 0.5f));
-        var anim = Kit.Add<Animator>(go);
-        anim.AddState("Idle", 1);
-        anim.AddState("Reload", 1.5f, "Reload");
-        var eff = Kit.Obj("ShootEff", go.transform);
-        return Kit.Add<T>(go, g =>
-        {
-            g.MaxBullet = maxBullet;
-            g.Attack = attack;
-            Kit.Set(g, "m_Muzzle", Kit.Obj("Muzzle", go.transform, new Vector3(0, 0, 1)).transform);
-            Kit.Set(g, "m_ShootEff", eff);
-            if (!(g is GunFlamethrower)) Kit.Set(g, "m_BulletPrefb", Engine.Prefab("Bullet", b => Kit.Add<NormalBullet>(b)));
         });
     }
 }
