@@ -49,16 +49,6 @@ public class MS_GuideCtrl : MonoBehaviour
     private void Awake()
     {
         s_Instance = this;
-        if (m_PanelGuide == null)
-        {
-            m_PanelGuide = new GameObject("GuidePanel");
-            m_PanelGuide.transform.SetParent(transform, false);
-        }
-        if (m_TxtContent == null)
-        {
-            m_TxtContent = new GameObject("GuideContent").AddComponent<Text>();
-            m_TxtContent.transform.SetParent(m_PanelGuide.transform, false);
-        }
         m_PanelGuide.SetActive(false);
     }
 

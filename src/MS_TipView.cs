@@ -16,11 +16,6 @@ public class MS_TipView : MonoBehaviour
     private void Awake()
     {
         Instance = this;
-        if (m_TxtTip == null)
-        {
-            m_TxtTip = new GameObject("TipText").AddComponent<Text>();
-            m_TxtTip.transform.SetParent(transform, false);
-        }
         m_TxtTip.gameObject.SetActive(false);
     }
 

@@ -5,7 +5,6 @@ using UnityEngine.UI;
 
 /// <summary>
 /// 每个游戏场景通用的界面：血条、子弹条、击杀数、得分、两个技能CD、飘字、雷达、结算面板
-/// 场景中没有指定的控件在Awake中自动创建
 /// </summary>
 public class UISceneCommonView : MonoBehaviour
 {
@@ -78,18 +77,6 @@ public class UISceneCommonView : MonoBehaviour
             return;
         s_Instance = this;
 
-        if (m_ImgHPBar == null) m_ImgHPBar = NewWidget<Image>("HPBar", transform);
-        if (m_ImgBulletBar == null) m_ImgBulletBar = NewWidget<Image>("BulletBar", transform);
-        if (m_TxtKilledCount == null) m_TxtKilledCount = NewWidget<Text>("KilledCount", transform);
-        if (m_TxtScore == null) m_TxtScore = NewWidget<Text>("Score", transform);
-        if (m_ImgAddHPSkillMask == null) m_ImgAddHPSkillMask = NewWidget<Image>("AddHPSkill", transform);
-        if (m_ImgSwitchGunSkillMask == null) m_ImgSwitchGunSkillMask = NewWidget<Image>("SwitchGunSkill", transform);
-        if (m_RadarView == null) m_RadarView = NewWidget<RadarView>("Radar", transform);
-        if (m_PanelLevelOver == null) m_PanelLevelOver = NewObject("LevelOverView", transform);
-        if (m_TxtLevelOverTitle == null) m_TxtLevelOverTitle = NewWidget<Text>("LevelOverTitle", m_PanelLevelOver.transform);
-        if (m_TxtLevelOverScore == null) m_TxtLevelOverScore = NewWidget<Text>("LevelOverScore", m_PanelLevelOver.transform);
-        if (m_BtnExit == null) m_BtnExit = NewWidget<Button>("BtnExit", m_PanelLevelOver.transform);
-        if (m_BtnReplay == null) m_BtnReplay = NewWidget<Button>("BtnReplay", m_PanelLevelOver.transform);
         m_PanelLevelOver.SetActive(false);
 
         m_AddHPSkill = new SkillCD(m_ImgAddHPSkillMask);
@@ -214,16 +201,11 @@ public class UISceneCommonView : MonoBehaviour
     }
     #endregion
 
-    private static GameObject NewObject(string name, Transform parent)
+    private static T NewWidget<T>(string name, Transform parent) where T : Component
     {
         GameObject go = new GameObject(name);
         go.transform.SetParent(parent, false);
-        return go;
-    }
-
-    private static T NewWidget<T>(string name, Transform parent) where T : Component
-    {
-        return NewObject(name, parent).AddComponent<T>();
+        return go.AddComponent<T>();
     }
 
     /// <summary>

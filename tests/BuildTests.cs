@@ -45,10 +45,19 @@ public class BuildTests : GameTest
         Assert.Contains(Engine.Lines, l => l.Contains("Warmonster/Effect/msMonster1"));
     }
 
+    // a scene holding only the common per-game objects (HUD, guide, tip view, audio, gun receiver)
+    void LoadCommon(params GuideItem[] steps)
+    {
+        Engine.RegisterScene("common", () => Kit.Common(ReciveBluetooth.GAMETYPE.数字游戏));
+        Load("common");
+        Kit.Set(MS_GuideCtrl.Instance, "m_GuideItems", new List<GuideItem>(steps));
+    }
+
     [Fact]
     public void SkillCD_RefusedWhileCooling_WithoutRestarting_ResetMakesReady()
     {
-        var view = new GameObject("UI").AddComponent<UISceneCommonView>();
+        LoadCommon();
+        var view = UISceneCommonView.Instance;
         view.SwitchGunSkill_Init(2f);
         view.AddHPSkill_Init(30f);
         Assert.True(view.SwitchGunSkill_BeginCD());
@@ -65,13 +74,9 @@ public class BuildTests : GameTest
     [Fact]
     public void Guide_AdvancesOnlyOnTheNamedGunData_CompletesOnce()
     {
-        var guide = new GameObject("MS_GuideCtrl").AddComponent<MS_GuideCtrl>();
-        Kit.Set(guide, "m_GuideItems", new List<GuideItem> {
-            new GuideItem { Content = "扣动扳机", NeedData = "a" }, new GuideItem { Content = "装弹", NeedData = "b" } });
+        LoadCommon(new GuideItem { Content = "扣动扳机", NeedData = "a" }, new GuideItem { Content = "装弹", NeedData = "b" });
         int done = 0;
-        guide.StartGuide(() => done++);
-        // the receiver may come after the guide started (HbController starts it in Awake)
-        Kit.Add<ReciveBluetooth>(Kit.Obj("ReciveBluetooth"), r => r.gameType = ReciveBluetooth.GAMETYPE.数字游戏);
+        MS_GuideCtrl.Instance.StartGuide(() => done++);
         Engine.Step(Dt);
         Gun("b");
         Gun("c");
@@ -84,8 +89,8 @@ public class BuildTests : GameTest
         Gun("a");
         Assert.Equal(1, done);
 
-        var empty = new GameObject("empty").AddComponent<MS_GuideCtrl>();
-        empty.StartGuide(() => done++);
+        Kit.Set(MS_GuideCtrl.Instance, "m_GuideItems", new List<GuideItem>());
+        MS_GuideCtrl.Instance.StartGuide(() => done++);
         Assert.Equal(2, done);
     }
 }
