@@ -25,7 +25,6 @@ namespace UnityEngine
         static LoadSceneMode s_PendingMode;
         static bool s_Building, s_InFrame;
         static string s_ActiveScene = "";
-        internal static int s_ActiveIndex = -1;
 
         sealed class Invocation { public MonoBehaviour mb; public string name; public double at; public float rate; public bool dead; }
 
@@ -55,9 +54,7 @@ namespace UnityEngine
         // ---- host API: the app, input ----
         public static Func<string, object[], object> AppHandler { get; set; }
         public static Quaternion GyroAttitude { get; set; } = Quaternion.identity;
-        public static bool QuitRequested { get; internal set; }
         public static void SetKey(KeyCode key, bool down) => Input.Set(key, down);
-        public static void SetMouseButton(int button, bool down) => Input.Set(KeyCode.Mouse0 + button, down);
         public static bool SendMessage(string objectName, string method, string arg)
         {
             GameObject go = GameObject.Find(objectName);
@@ -104,10 +101,10 @@ namespace UnityEngine
             foreach (var a in s_Assets.Values) if (!(a is null)) a.m_Destroyed = true;
             s_Objects.Clear(); s_AssetObjects.Clear(); s_Scenes.Clear(); s_Assets.Clear(); s_Coroutines.Clear(); s_Invokes.Clear();
             s_PendingDestroy.Clear(); s_Ops.Clear(); s_UI.Clear();
-            s_PendingLoad = -1; s_ActiveScene = ""; s_ActiveIndex = -1; s_Building = false; s_AssetDepth = 0;
-            AppHandler = null; GyroAttitude = Quaternion.identity; QuitRequested = false;
+            s_PendingLoad = -1; s_ActiveScene = ""; s_Building = false; s_AssetDepth = 0;
+            AppHandler = null; GyroAttitude = Quaternion.identity;
             PlayerPrefs.s_Prefs.Clear(); Input.Clear(); Lines.Clear(); Sounds.Clear();
-            Time.s_Time = Time.s_Unscaled = Time.s_LevelLoad = 0; Time.deltaTime = Time.unscaledDeltaTime = 0; Time.frameCount = 0; Time.timeScale = 1;
+            Time.s_Time = 0; Time.deltaTime = 0; Time.frameCount = 0; Time.timeScale = 1;
             Application.targetFrameRate = -1; Screen.sleepTimeout = SleepTimeout.SystemSetting;
             Random.InitState(0);
             ResetComponents();
@@ -127,14 +124,13 @@ namespace UnityEngine
             try
             {
                 Time.frameCount++;
-                Time.unscaledDeltaTime = dt; Time.s_Unscaled += dt;
                 Time.deltaTime = dt * Time.timeScale; Time.s_Time += Time.deltaTime;
                 Input.NextFrame();
                 foreach (var mb in Behaviours())
                     if (mb.m_OnEnabled && !mb.m_Started && !mb.m_Destroyed)
                     {
                         mb.m_Started = true;
-                        if (CallMessage(mb, "Start") is IEnumerator e) StartCoroutine(mb, e, "Start");
+                        if (CallMessage(mb, "Start") is IEnumerator e) StartCoroutine(mb, e);
                     }
                 Phase("FixedUpdate");
                 Tick(false);
@@ -308,7 +304,7 @@ namespace UnityEngine
         }
 
         // ---- coroutines ----
-        internal static Coroutine StartCoroutine(MonoBehaviour mb, IEnumerator routine, string name)
+        internal static Coroutine StartCoroutine(MonoBehaviour mb, IEnumerator routine)
         {
             if (routine is null) throw new ArgumentNullException(nameof(routine));
             if (!mb.m_GameObject.activeInHierarchy)
@@ -316,7 +312,7 @@ namespace UnityEngine
                 Debug.LogError("Coroutine couldn't be started because the the game object '" + mb.name + "' is inactive!");
                 return null;
             }
-            var co = new Coroutine { m_Owner = mb, m_Root = routine, m_Name = name };
+            var co = new Coroutine { m_Owner = mb };
             co.m_Stack.Push(routine);
             s_Coroutines.Add(co);
             Advance(co);
@@ -381,7 +377,6 @@ namespace UnityEngine
         {
             foreach (var i in s_Invokes) if (ReferenceEquals(i.mb, mb) && (name is null || i.name == name)) i.dead = true;
         }
-        internal static bool IsInvoking(MonoBehaviour mb, string name) => s_Invokes.Exists(i => !i.dead && ReferenceEquals(i.mb, mb) && (name is null || i.name == name));
         static void RunInvokes()
         {
             foreach (var i in s_Invokes.ToArray())
@@ -436,9 +431,7 @@ namespace UnityEngine
                 foreach (var go in s_Objects.ToArray())
                     if (!go.m_Destroyed && go.m_Transform.m_Parent is null && !go.m_DontDestroy) DestroyNow(go);
             s_Objects.RemoveAll(o => o.m_Destroyed);
-            s_ActiveIndex = index;
             s_ActiveScene = s_Scenes[index].Key;
-            Time.s_LevelLoad = Time.s_Time;
             s_Building = true;
             try { s_Scenes[index].Value(); }
             finally { s_Building = false; }

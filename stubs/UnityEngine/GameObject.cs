@@ -20,10 +20,6 @@ namespace UnityEngine
             m_Components.Add(m_Transform);
             Engine.Register(this);
         }
-        public GameObject(string name, params Type[] components) : this(name)
-        {
-            foreach (var t in components) AddComponent(t);
-        }
 
         public Transform transform => m_Transform;
         public GameObject gameObject => this;
@@ -56,8 +52,7 @@ namespace UnityEngine
                 return m_Transform;
             }
             foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
-                foreach (var need in new[] { r.m_Type0, r.m_Type1, r.m_Type2 })
-                    if (need != null && GetComponent(need) is null) AddComponent(need);
+                if (r.m_Type0 != null && GetComponent(r.m_Type0) is null) AddComponent(r.m_Type0);
             var c = (Component)Activator.CreateInstance(type, true);
             c.m_GameObject = this;
             m_Components.Add(c);
@@ -116,13 +111,6 @@ namespace UnityEngine
                 if (t.m_GameObject.activeInHierarchy && t.m_GameObject.GetComponent(typeof(T)) is T x) return x;
             return default;
         }
-        public T[] GetComponentsInParent<T>(bool includeInactive = false)
-        {
-            var list = new List<T>();
-            for (Transform t = m_Transform; !(t is null); t = t.m_Parent)
-                if (includeInactive || t.m_GameObject.activeInHierarchy) foreach (var c in t.m_GameObject.m_Components) if (c is T x) list.Add(x);
-            return list.ToArray();
-        }
 
         // ---- lookups over the active scene objects ----
         public static GameObject Find(string name)
@@ -144,11 +132,5 @@ namespace UnityEngine
             foreach (var go in Engine.SceneObjects()) if (go.m_Tag == tag && go.activeInHierarchy) list.Add(go);
             return list.ToArray();
         }
-        public static GameObject FindWithTag(string tag)
-        {
-            var all = FindGameObjectsWithTag(tag);
-            return all.Length > 0 ? all[0] : null;
-        }
-        public static GameObject FindGameObjectWithTag(string tag) => FindWithTag(tag);
     }
 }

@@ -33,18 +33,12 @@ namespace UnityEngine
         public static bool operator !=(Object a, Object b) => !(a == b);
         public static implicit operator bool(Object o) => !IsNull(o);
 
-        public static T Instantiate<T>(T original) where T : Object => (T)Clone(original, null, false, null, default);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Clone(original, null, false, position, rotation);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object => (T)Clone(original, parent, false, position, rotation);
-        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Clone(original, parent, false, null, default);
-        public static T Instantiate<T>(T original, Transform parent, bool instantiateInWorldSpace) where T : Object => (T)Clone(original, parent, instantiateInWorldSpace, null, default);
-        public static Object Instantiate(Object original) => Clone(original, null, false, null, default);
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Clone(original, null, false, position, rotation);
-        public static Object Instantiate(Object original, Transform parent) => Clone(original, parent, false, null, default);
+        public static T Instantiate<T>(T original) where T : Object => (T)Clone(original, null, null, default);
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Clone(original, null, position, rotation);
+        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Clone(original, parent, null, default);
 
         public static void Destroy(Object obj) => Destroy(obj, 0f);
         public static void Destroy(Object obj, float t) { if (!IsNull(obj)) Engine.DestroyLater(obj, t); }
-        public static void DestroyImmediate(Object obj) { if (!IsNull(obj)) Engine.DestroyNow(obj); }
         public static void DontDestroyOnLoad(Object target)
         {
             GameObject go = target as GameObject ?? (target as Component)?.gameObject;
@@ -66,7 +60,7 @@ namespace UnityEngine
         // ---- Instantiate: deep copy of the hierarchy, references inside it re-pointed to the copies ----
         static readonly Assembly s_Engine = typeof(Object).Assembly;
 
-        internal static Object Clone(Object original, Transform parent, bool worldStays, Vector3? pos, Quaternion rot)
+        internal static Object Clone(Object original, Transform parent, Vector3? pos, Quaternion rot)
         {
             if (IsNull(original)) throw new ArgumentException("The Object you want to instantiate is null.");
             GameObject src = original as GameObject ?? (original as Component)?.gameObject;
@@ -85,7 +79,7 @@ namespace UnityEngine
             Transform rt = root.m_Transform, st = src.m_Transform;
             if (!(parent is null)) rt.Link(parent);
             if (pos.HasValue) { rt.position = pos.Value; rt.rotation = rot; }
-            else if (parent is null || worldStays) { rt.position = st.position; rt.rotation = st.rotation; }
+            else if (parent is null) { rt.position = st.position; rt.rotation = st.rotation; }
             Engine.HierarchyChanged(root);
             return map[original];
         }

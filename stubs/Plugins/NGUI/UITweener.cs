@@ -21,9 +21,6 @@ public abstract class UITweener : MonoBehaviour
     float mDirection = 1f;
     bool mStarted;
 
-    /// <summary>Progress 0..1 of the tween.</summary>
-    public float tweenFactor { get { return mFactor; } }
-
     /// <summary>Puts the value back at `from`; the clock (and delay) restarts on the next update.</summary>
     public void ResetToBeginning()
     {
