@@ -80,6 +80,9 @@ public class SniperTests : JJTest
         Assert.True(P.zx.activeSelf);
         Run(0.6f);
         Assert.Equal(60, P.mainCamera.fieldOfView, 1);
+        Assert.True(P.sightBG.transform.localPosition.y > 10);   // the recoil kick, then its tween's On Finished brings it back
+        Run(1.5f);
+        Assert.Equal(0, P.sightBG.transform.localPosition.y, 1);
 
         // the bucket blows up, the ground shows the hit
         Aim(0, -16.7f);
