@@ -12,14 +12,6 @@ public class FishTests : GameTest
     static int HudTexts => Engine.Lines.Count(l => l.StartsWith("[ui] HUDText: -"));
     static int Hp => (int)typeof(PlayerCtrl).GetField("currHP", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(PlayerCtrl.Instance);
 
-    // turns the phone so that the crosshair points at `target` (the gyro drives ARCamera)
-    static void Aim(Vector3 target)
-    {
-        Quaternion r = Quaternion.LookRotation(target - Camera.main.transform.position);
-        Engine.GyroAttitude = new Quaternion(r.x, r.y, -r.z, -r.w);
-        Engine.Step(Dt);
-    }
-
     [Fact]
     public void FireNetsTheFishAimedAtAndADeadFishPaysGoldToTheScore()
     {

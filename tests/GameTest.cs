@@ -45,6 +45,14 @@ public abstract class GameTest : IDisposable
         Engine.Step(Dt);
     }
 
+    // turns the phone so that the camera looks at `target` (the gyro controllers read Input.gyro.attitude)
+    protected static void Aim(Vector3 target)
+    {
+        Quaternion r = Quaternion.LookRotation(target - Camera.main.transform.position);
+        Engine.GyroAttitude = new Quaternion(r.x, r.y, -r.z, -r.w);
+        Engine.Step(Dt);
+    }
+
     // plays the guide through: waits (up to 6 s) for the game to start it, then sends each remaining step's gun data
     // until the guide has called its onComplete
     protected void SkipGuide()

@@ -11,14 +11,6 @@ public class SpaceTests : GameTest
     static bool Has(string line) => Engine.Lines.Contains(line);
     static int Count(string s) => Engine.Sounds.Count(x => x == s);
 
-    // turns the phone so that the crosshair points at `target` (the gyro drives ARCamera)
-    static void Aim(Vector3 target)
-    {
-        Quaternion r = Quaternion.LookRotation(target - Camera.main.transform.position);
-        Engine.GyroAttitude = new Quaternion(r.x, r.y, -r.z, -r.w);
-        Engine.Step(Dt);
-    }
-
     [Fact]
     public void GuideStartsLevelOneAndNpcsSpawnAtBornPointsUpToTheCap()
     {

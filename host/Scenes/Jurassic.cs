@@ -13,16 +13,8 @@ public static partial class Scenes
         for (int i = 0; i < names.Length; i++) JurDinosaur(names[i], 60 + 30 * i, 10 + 5 * i, i % 3);
         foreach (var n in new[] { "Die", "red_blood", "JUR_AttackGound" }) Kit.Prefab(GameType.Jurassic, PrefabType.Effect, n, go => Kit.Add<MsDestoryObject>(go));
 
-        var player = Kit.Obj("Player");
-        Kit.Add<NavMeshAgent>(player, a => a.speed = 20);
-        Kit.Add<NavMeshObstacle>(player);
-        Kit.Box(Kit.Obj("mine", player.transform, null, "target"), new Vector3(6, 6, 6));
-        var cam = Kit.MainCamera(Vector3.zero, player.transform);
-        rb.obj = Kit.Obj("CrossPoint", cam.transform, new Vector3(0, 0, 11)).transform;
-        rb.obj1 = Kit.Obj("CrossPoint1", cam.transform, new Vector3(0, 0, 11)).transform;
-
-        var ui = Kit.Add<Camera>(Kit.Obj("uCamera", null, new Vector3(0, 0, -100)), c => c.orthographic = true);
-        var hurt = Kit.Overlays(ui, "hpDemage", "hpDemage1", "hpDemage2", "hpDemage3");
+        var (cam, ui, hurt) = WalkingPlayer(rb);
+        Kit.Add<NavMeshObstacle>(cam.transform.parent.gameObject);
         var p = Kit.Add<JUR_PlayerCtrl>(cam.gameObject, x =>
         {
             x.CrossPoint = rb.obj;

@@ -17,6 +17,21 @@ public static partial class Scenes
         Kit.Set(m, "m_Guns", new GunBase[] { ak, gatlin });
     }
 
+    // The player who walks from region to region (Warmonster, Zombie, Jurassic): a NavMeshAgent "Player" holding "mine"
+    // (the target monsters go for) and the main camera with the crosshair (ReciveBluetooth's obj/obj1), and the NGUI
+    // camera with the hit overlays; returns the camera, the NGUI camera and its HurtPic.
+    static (Camera, Camera, GameObject) WalkingPlayer(ReciveBluetooth rb)
+    {
+        var player = Kit.Obj("Player");
+        Kit.Add<NavMeshAgent>(player, a => a.speed = 20);
+        Kit.Box(Kit.Obj("mine", player.transform, null, "target"), new Vector3(6, 6, 6));
+        var cam = Kit.MainCamera(Vector3.zero, player.transform);
+        rb.obj = Kit.Obj("CrossPoint", cam.transform, new Vector3(0, 0, 11)).transform;
+        rb.obj1 = Kit.Obj("CrossPoint1", cam.transform, new Vector3(0, 0, 11)).transform;
+        var ui = Kit.Add<Camera>(Kit.Obj("uCamera", null, new Vector3(0, 0, -100)), c => c.orthographic = true);
+        return (cam, ui, Kit.Overlays(ui, "hpDemage", "hpDemage1", "hpDemage2", "hpDemage3"));
+    }
+
     // The player (NavMeshAgent parent, camera with MsManager, "mine" tagged target), crosshair, HUD, regions and a bucket.
     // Region r sits at z = 60r on the camera's line; its monsters are born 30 and 36 ahead of it.
     static (MsManager, Camera) MsScene(GameType game, ReciveBluetooth.GAMETYPE type, MsCreatMonster.SceneType sceneType, string blood)
@@ -25,15 +40,7 @@ public static partial class Scenes
         Kit.Prefab(GameType.Warmonster, PrefabType.ItemPrefab, "monsterBullet", go => { Kit.Add<MsMonsterBullet>(go); Kit.Box(go, Vector3.one, true); });
         foreach (var n in new[] { blood, "AttackGound" }) Kit.Prefab(game, PrefabType.Effect, n, go => Kit.Add<MsDestoryObject>(go));
 
-        var player = Kit.Obj("Player");
-        Kit.Add<NavMeshAgent>(player, a => a.speed = 20);
-        Kit.Box(Kit.Obj("mine", player.transform, null, "target"), new Vector3(6, 6, 6));
-        var cam = Kit.MainCamera(Vector3.zero, player.transform);
-        rb.obj = Kit.Obj("CrossPoint", cam.transform, new Vector3(0, 0, 11)).transform;
-        rb.obj1 = Kit.Obj("CrossPoint1", cam.transform, new Vector3(0, 0, 11)).transform;
-
-        var ui = Kit.Add<Camera>(Kit.Obj("uCamera", null, new Vector3(0, 0, -100)), c => c.orthographic = true);
-        var hurt = Kit.Overlays(ui, "hpDemage", "hpDemage1", "hpDemage2", "hpDemage3");
+        var (cam, ui, hurt) = WalkingPlayer(rb);
         var m = Kit.Add<MsManager>(cam.gameObject, x =>
         {
             x.CrossPoint = rb.obj;
