@@ -3,7 +3,7 @@ using System.Reflection;
 using UnityEngine;
 
 // The scenes of the build, written as code: what each Unity scene held (objects, components, serialized fields).
-// Build index = registration order: init 0, loadGame 1, then each game whose builder exists (host/Scenes/<GameType>.cs), ARManager.
+// Build index = registration order: init 0, loadGame 1, then each game whose builder exists (host/Scenes/<GameType>.cs), the ARManager boot screens.
 public static partial class Scenes
 {
     public static void RegisterAll()
@@ -15,7 +15,8 @@ public static partial class Scenes
             var m = typeof(Scenes).GetMethod(g.ToString(), BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
             if (m != null) Engine.RegisterScene(g.ToString(), m.CreateDelegate<Action>());
         }
-        Engine.RegisterScene("ARManager", ARManagerScene);
+        Engine.RegisterScene("ARManager", () => ARManagerScene(0));
+        Engine.RegisterScene("ARManagerUpLevel", () => ARManagerScene(1));
     }
 
     // scene 0: the persistent GlobalInit (it keeps its own object across loads) and InitSceneCtrl, which loads "loadGame"
@@ -32,8 +33,9 @@ public static partial class Scenes
         Kit.Add<LoadGameManager>(go, m => m.loadUI = Kit.Obj("loadUI", go.transform));
     }
 
-    // the boot screen with the loading bar and the gun upgrade; as a build's first scene it holds GlobalInit too
-    public static void ARManagerScene()
+    // the boot screen: typeID 0 shows the loading bar, 1 the gun upgrade (its button "UpLevelGun"); as a build's first
+    // scene it holds GlobalInit too
+    static void ARManagerScene(int typeID)
     {
         if (!GlobalInit.Instance) Kit.Add<GlobalInit>(Kit.Obj("GlobalInit"));
         var go = Kit.Obj("ARManager");
@@ -45,7 +47,7 @@ public static partial class Scenes
             a.uplevel_ui1 = Kit.Obj("uplevel_ui1", go.transform);
             a.loadUI = Kit.Obj("loadUI", go.transform);
             a.us = Kit.Add<UISlider>(Kit.Obj("LoadSlider", a.loadUI.transform));
-            a.typeID = 0;
+            a.typeID = typeID;
         });
         ar.uplevel_ui.SetActive(false);
         ar.uplevel_ui1.SetActive(false);

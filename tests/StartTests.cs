@@ -106,8 +106,7 @@ public class StartTests : GameTest
     [Fact]
     public void ARManager_GunUpgrade_SavesGunId_ShowsIt_ThenLoadsTheLauncher()
     {
-        Engine.RegisterScene("ARManager", () => { Scenes.ARManagerScene(); GameObject.Find("ARManager").GetComponent<ARManager>().typeID = 1; });
-        Load("ARManager");
+        Load("ARManagerUpLevel");
         Assert.True(Engine.Tap("UpLevelGun"));
         Run(1);
         Assert.NotNull(GameObject.Find("uplevel_ui1"));
