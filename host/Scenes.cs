@@ -42,7 +42,7 @@ public static partial class Scenes
         Kit.Add<AudioSource>(go);
         var ar = Kit.Add<ARManager>(go, a =>
         {
-            a.allAudio = Kit.Clips("uplevel", 1);
+            a.allAudio = Kit.Assets<AudioClip>("uplevel", 1);
             a.uplevel_ui = Kit.Obj("uplevel_ui", go.transform);
             a.uplevel_ui1 = Kit.Obj("uplevel_ui1", go.transform);
             a.loadUI = Kit.Obj("loadUI", go.transform);

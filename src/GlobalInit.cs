@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -23,8 +22,6 @@ public class GlobalInit : MonoBehaviour
     /// </summary>
     public GameType NeedRelodScene { get; set; }
 
-    private Dictionary<CustomShaderType, Shader> m_ShaderDic = new Dictionary<CustomShaderType, Shader>();
-
     private void Awake()
     {
         Instance = this;
@@ -36,12 +33,6 @@ public class GlobalInit : MonoBehaviour
     /// </summary>
     public Shader GetCustomShader(CustomShaderType type)
     {
-        Shader shader;
-        if (!m_ShaderDic.TryGetValue(type, out shader))
-        {
-            shader = Shader.Find(type.ToString().Replace('_', '/'));
-            m_ShaderDic[type] = shader;
-        }
-        return shader;
+        return Shader.Find(type.ToString().Replace('_', '/'));
     }
 }

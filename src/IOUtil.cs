@@ -1,5 +1,4 @@
 using System.IO;
-using UnityEngine;
 
 /// <summary>
 /// 文件读写工具

@@ -29,7 +29,7 @@ public class JJBulletPlayer : MonoBehaviour
         if (id == 0)
             return;
         // Moves along its own forward axis at 50 units per second, so it reaches targetPos only if
-        // already aimed at it; the step stops at targetPos instead of passing it.
+        // already aimed at it, and stops there.
         transform.Translate(Vector3.forward * Mathf.Min(50 * Time.deltaTime, Vector3.Distance(transform.position, targetPos)));
         if (Vector3.Distance(transform.position, targetPos) < 0.5f)
         {

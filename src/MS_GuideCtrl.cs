@@ -8,20 +8,7 @@ using UnityEngine.UI;
 /// </summary>
 public class MS_GuideCtrl : MonoBehaviour
 {
-    private static MS_GuideCtrl s_Instance;
-
-    /// <summary>
-    /// 其他脚本可能在本脚本Awake之前调用，所以先在场景中查找
-    /// </summary>
-    public static MS_GuideCtrl Instance
-    {
-        get
-        {
-            if (s_Instance == null)
-                s_Instance = FindObjectOfType<MS_GuideCtrl>();
-            return s_Instance;
-        }
-    }
+    public static MS_GuideCtrl Instance { get; private set; }
 
     /// <summary>
     /// 引导面板
@@ -48,7 +35,7 @@ public class MS_GuideCtrl : MonoBehaviour
 
     private void Awake()
     {
-        s_Instance = this;
+        Instance = this;
         m_PanelGuide.SetActive(false);
     }
 
@@ -67,7 +54,7 @@ public class MS_GuideCtrl : MonoBehaviour
     /// </summary>
     public void StartGuide(Action onComplete)
     {
-        m_OnComplete = onComplete ?? delegate { };
+        m_OnComplete = onComplete;
         m_StepIndex = 0;
         ShowStep();
     }

@@ -1,5 +1,3 @@
-using UnityEngine;
-
 /// <summary>
 /// 路径工具
 /// </summary>

@@ -237,12 +237,7 @@ public class PlayerCtrl : MonoBehaviour
                 break;
 
             case Scene_TYPE.space:
-                int nextIndex = currWeaponIndex + 1;
-                if (nextIndex >= hasWeapons.Length)
-                {
-                    nextIndex = 0;
-                }
-                SwitchGunByIndex(nextIndex);
+                SwitchGunByIndex((currWeaponIndex + 1) % hasWeapons.Length);
                 break;
         }
     }

@@ -1,5 +1,3 @@
-using UnityEngine;
-
 /// <summary>
 /// 普通C#单例基类（第一次访问时创建）
 /// </summary>

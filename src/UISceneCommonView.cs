@@ -9,24 +9,7 @@ using UnityEngine.UI;
 public class UISceneCommonView : MonoBehaviour
 {
     #region Variables
-    private static UISceneCommonView s_Instance;
-
-    /// <summary>
-    /// 其他脚本可能在本界面Awake之前调用，所以先在场景中查找
-    /// </summary>
-    public static UISceneCommonView Instance
-    {
-        get
-        {
-            if (s_Instance == null)
-            {
-                UISceneCommonView view = FindObjectOfType<UISceneCommonView>();
-                if (view != null)
-                    view.Awake();
-            }
-            return s_Instance;
-        }
-    }
+    public static UISceneCommonView Instance { get; private set; }
 
     [SerializeField]
     private Image m_ImgHPBar;
@@ -65,17 +48,13 @@ public class UISceneCommonView : MonoBehaviour
 
     private SkillCD m_AddHPSkill;
     private SkillCD m_SwitchGunSkill;
-    private int m_KilledCount;
     private int m_GoalKillCount;
     #endregion
 
     #region UnityMethods
     private void Awake()
     {
-        //已被提前初始化
-        if (s_Instance == this)
-            return;
-        s_Instance = this;
+        Instance = this;
 
         m_PanelLevelOver.SetActive(false);
 
@@ -122,8 +101,7 @@ public class UISceneCommonView : MonoBehaviour
 
     public void KilledCount_Update(int killed)
     {
-        m_KilledCount = killed;
-        m_TxtKilledCount.text = m_KilledCount + "/" + m_GoalKillCount;
+        m_TxtKilledCount.text = killed + "/" + m_GoalKillCount;
     }
 
     public void Score_Update(int score)
@@ -138,8 +116,9 @@ public class UISceneCommonView : MonoBehaviour
     /// </summary>
     public void NewHUDText_Reduce(int value, Transform anchor, string text = null)
     {
-        Vector3 screenPos = anchor != null ? Camera.main.WorldToScreenPoint(anchor.position) : new Vector3(Screen.width / 2f, Screen.height / 2f, 0);
-        Text txt = NewWidget<Text>("HUDText", transform);
+        Vector3 screenPos = Camera.main.WorldToScreenPoint(anchor.position);
+        Text txt = new GameObject("HUDText").AddComponent<Text>();
+        txt.transform.SetParent(transform, false);
         txt.transform.position = new Vector3(screenPos.x, screenPos.y, 0);
         txt.text = text ?? "-" + value;
         StartCoroutine(HUDTextCor(txt));
@@ -200,13 +179,6 @@ public class UISceneCommonView : MonoBehaviour
         SceneManager.LoadScene(1);
     }
     #endregion
-
-    private static T NewWidget<T>(string name, Transform parent) where T : Component
-    {
-        GameObject go = new GameObject(name);
-        go.transform.SetParent(parent, false);
-        return go.AddComponent<T>();
-    }
 
     /// <summary>
     /// 技能CD：遮罩fillAmount显示剩余CD

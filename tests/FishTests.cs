@@ -8,7 +8,6 @@ public class FishTests : GameTest
     // the guide played through, level 1 started and its first fish out
     void Start(float seconds = 4) { Load("Fish"); SkipGuide(); Run(seconds); }
     static NpcCtrl[] Fish => Object.FindObjectsOfType<NpcCtrl>();
-    static bool Has(string line) => Engine.Lines.Contains(line);
     static int HudTexts => Engine.Lines.Count(l => l.StartsWith("[ui] HUDText: -"));
     static int Hp => (int)typeof(PlayerCtrl).GetField("currHP", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(PlayerCtrl.Instance);
 
@@ -74,7 +73,7 @@ public class FishTests : GameTest
         Assert.NotEmpty(left);
         var from = left.Select(f => f.transform.position).ToArray();
         Run(1.9f);
-        Assert.True(left.Where(f => f != null).Select((f, i) => Vector3.Distance(f.transform.position, from[i]) > 100).All(x => x));
+        Assert.True(left.Select((f, i) => f == null || Vector3.Distance(f.transform.position, from[i]) > 100).All(x => x));
         Run(0.2f);
         Assert.Empty(Fish);
         Run(9);

@@ -41,26 +41,12 @@ public class FruitTests : GameTest
     }
 
     [Fact]
-    public void Fire_RemovesTheFruitUnderTheCrosshair_AndScores()
+    public void Fire_RemovesTheFruitUnderTheCrosshair_AndScores_OncePerPull_MissScoresNothing_EmptyGunIsRefused_ReloadRefills()
     {
         Load("Fruit");
         Run(4.1f);
-        var fruits = Fruits();
-        Aim(fruits[0]);
-        Gun("a");
-        Assert.True(fruits[0] == null);
-        Assert.True(fruits[1] != null);
-        Assert.Equal(10, Ui.Integral);
-        Assert.Contains("[ui] IntegralText: 10", Engine.Lines);
-        Assert.Equal(9, Bullet);
-    }
-
-    [Fact]
-    public void Trigger_FiresOncePerPull_MissScoresNothing_EmptyGunIsRefused_ReloadRefills()
-    {
-        Load("Fruit");
-        Run(2.1f);
         var f = Fruits()[0];
+        var other = Fruits()[1];
         Gun("512,0");   // aim at the bottom
         Gun("a");
         Assert.True(f != null);
@@ -80,6 +66,9 @@ public class FruitTests : GameTest
         Assert.Equal(10, Bullet);
         Gun("a");
         Assert.True(f == null);
+        Assert.True(other != null);
+        Assert.Equal(10, Ui.Integral);
+        Assert.Contains("[ui] IntegralText: 10", Engine.Lines);
         Assert.Equal(9, Bullet);
     }
 

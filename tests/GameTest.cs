@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -38,6 +39,10 @@ public abstract class GameTest : IDisposable
     {
         Engine.Run(seconds, Dt);
     }
+
+    // a screen line shown / how often a clip has played
+    protected static bool Has(string line) => Engine.Lines.Contains(line);
+    protected static int Count(string clip) => Engine.Sounds.Count(s => s == clip);
 
     protected void Gun(string data)
     {

@@ -78,16 +78,22 @@ public class NumberGameTests : GameTest
     }
 
     [Fact]
-    public void WrongAnswer_ShakesTheNumber_CountsIt_ShowsTheAnswer_ThenTheNextEquation()
+    public void ShotAtNoNumber_CountsNothing_WrongAnswer_ShakesTheNumber_CountsIt_ShowsTheAnswer_ThenTheNextEquation()
     {
         Load("NumberGame");
+        Camera.main.transform.LookAt(new Vector3(0, 20, 10));
+        Gun("a");
+        Assert.Equal(new[] { "number4" }, Engine.Sounds);
+        Assert.True(Eq.IsShoot);
+        Assert.Equal("", Text("NumOfCorrectAnswers") + Text("NumOfErrorAnswers") + Text("NextEquation"));
+
         int c = Answer(), wrong = (c + 1) % 10;
         var place = Num(wrong).position;
         Shoot(wrong);
         Assert.Contains("[ui] NumOfErrorAnswers: 1", Engine.Lines);
         Assert.Contains("[ui] NextEquation: 很遗憾! 正确答案是: " + c, Engine.Lines);
         Assert.Contains("Move", Calls);
-        Assert.Equal(new[] { "number4", "number0" }, Engine.Sounds);
+        Assert.Equal(new[] { "number4", "number4", "number0" }, Engine.Sounds);
         Run(0.3f);
         Assert.NotEqual(place, Num(wrong).position);
         Run(0.6f);
@@ -96,17 +102,6 @@ public class NumberGameTests : GameTest
         Run(1.2f);
         Assert.True(Eq.IsShoot);
         Assert.DoesNotContain("number3", Engine.Sounds);   // the correct-answer sound only follows a right answer
-    }
-
-    [Fact]
-    public void ShotAtNoNumber_CountsNothing()
-    {
-        Load("NumberGame");
-        Camera.main.transform.LookAt(new Vector3(0, 20, 10));
-        Gun("a");
-        Assert.Equal(new[] { "number4" }, Engine.Sounds);
-        Assert.True(Eq.IsShoot);
-        Assert.Equal("", Text("NumOfCorrectAnswers") + Text("NumOfErrorAnswers") + Text("NextEquation"));
     }
 
     [Fact]
@@ -170,34 +165,23 @@ public class NumberGameTests : GameTest
         Assert.Equal("loadGame", Engine.ActiveScene);
     }
 
-    // from the start, as the app enters the game
-    void Start()
+    // from the start, as the app enters the game: replay re-enters it, quit saves and the launcher exits
+    [Fact]
+    public void Replay_ReentersTheGame_Quit_SavesAndTheLauncherExits()
     {
         App = new App(GameType.NumberGame) { Quiet = true };
         SceneManager.LoadScene("init");
         Run(2);
         Assert.Equal("NumberGame", Engine.ActiveScene);
         Calls.Clear();
-    }
-
-    [Fact]
-    public void Replay_ReentersTheGame()
-    {
-        Start();
         Assert.True(Engine.Tap("RePlayGame"));
         Run(1);
         Assert.Equal("NumberGame", Engine.ActiveScene);
         Assert.Equal(new[] { "unityGetPath" }, Calls);
-    }
-
-    [Fact]
-    public void Quit_SavesAndTheLauncherExits()
-    {
-        Start();
         Assert.True(Engine.Tap("QuitGame"));
         Run(2);
         Assert.Equal("loadGame", Engine.ActiveScene);
-        Assert.Equal(new[] { "unitySetEnterOrExit", "unityGetEnterOrExit", "exitUnity" }, Calls);
+        Assert.Equal(new[] { "unityGetPath", "unitySetEnterOrExit", "unityGetEnterOrExit", "exitUnity" }, Calls);
         Assert.True(App.Exited);
     }
 }

@@ -8,8 +8,6 @@ public class SpaceTests : GameTest
     void Start() { Load("Space"); SkipGuide(); Run(4); }
     static NpcCtrl[] Npcs => Object.FindObjectsOfType<NpcCtrl>();
     static int Alive<T>() where T : Object => Object.FindObjectsOfType<T>().Length;
-    static bool Has(string line) => Engine.Lines.Contains(line);
-    static int Count(string s) => Engine.Sounds.Count(x => x == s);
 
     [Fact]
     public void GuideStartsLevelOneAndNpcsSpawnAtBornPointsUpToTheCap()
@@ -41,15 +39,6 @@ public class SpaceTests : GameTest
         Assert.Equal(hp, TkswzSceneCtrl.Instance.Score);
     }
 
-    [Fact]
-    public void EmptyGunDoesNotShoot()
-    {
-        Start();
-        int shots = Count("audio1");
-        for (int i = 0; i < 63; i++) { Gun("a"); Run(0.1f); }
-        Assert.Equal(shots + 60, Count("audio1"));
-        Assert.Equal("[ui] BulletBar: 0.00", Engine.Lines.Last(l => l.StartsWith("[ui] BulletBar")));
-    }
 
     [Fact]
     public void SwitchGivesFollowBulletsForFiveSecondsAndIsRefusedDuringCoolDown()
@@ -76,11 +65,13 @@ public class SpaceTests : GameTest
     }
 
     [Fact]
-    public void ReloadRefillsAndSoundsOnlyWhenNotFull()
+    public void EmptyGunDoesNotShoot_ReloadRefillsAndSoundsOnlyWhenNotFull()
     {
         Start();
-        Gun("a"); Run(0.2f); Gun("a");
-        Assert.Equal("[ui] BulletBar: 0.97", Engine.Lines.Last(l => l.StartsWith("[ui] BulletBar")));
+        int shots = Count("audio1");
+        for (int i = 0; i < 63; i++) { Gun("a"); Run(0.1f); }
+        Assert.Equal(shots + 60, Count("audio1"));
+        Assert.Equal("[ui] BulletBar: 0.00", Engine.Lines.Last(l => l.StartsWith("[ui] BulletBar")));
         int reloads = Count("audio2");
         Gun("b");
         Assert.Equal("[ui] BulletBar: 1.00", Engine.Lines.Last(l => l.StartsWith("[ui] BulletBar")));

@@ -11,8 +11,6 @@ public class TowerDefenceTests : GameTest
     static DefensiveTowerGameManager M => DefensiveTowerGameManager.us;
     static Moveing[] Wave => M.MonsterClone.Select(g => g.GetComponent<Moveing>()).ToArray();
     static TowerAttack Tower(int id) => M.taList.Single(t => t.TowerID == id);
-    static bool Has(string line) => Engine.Lines.Contains(line);
-    static int Count(string clip) => Engine.Sounds.Count(s => s == clip);
     static IEnumerable<int> HudTexts => Engine.Lines.Where(l => l.StartsWith("[ui] HUDText: -")).Select(l => int.Parse(l.Substring(15)));
     static bool Alive(string name) => Object.FindObjectsOfType<Transform>().Any(t => t.name == name);
 

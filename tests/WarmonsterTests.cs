@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
@@ -121,7 +120,7 @@ public class WarmonsterTests : MsTest
     }
 
     [Fact]
-    public void ReloadRefillsASpentGunAfterItsReloadState()
+    public void ReloadRefillsASpentGunAfterItsReloadState_AnEmptyGunClicks()
     {
         Play("Warmonster");
         Gun("b");       // full: nothing
@@ -138,18 +137,12 @@ public class WarmonsterTests : MsTest
         Run(0.3f);
         Assert.Equal(30, Guns[0].CurrBullet);
         Assert.Equal("[ui] BulletBar: 1.00", Engine.Lines.Last(l => l.StartsWith("[ui] BulletBar")));
-    }
-
-    [Fact]
-    public void EmptyGunClicksAndFiresNothing()
-    {
-        Play("Warmonster");
         for (int i = 0; i < 30; i++) { Gun("a"); Run(0.2f); }
         Assert.Equal(0, Guns[0].CurrBullet);
-        int shots = Engine.Sounds.Count(s => s == "audio1"), clicks = Engine.Sounds.Count(s => s == "audio3");
+        int shots = Count("audio1"), clicks = Count("audio3");
         Gun("a");
-        Assert.Equal(shots, Engine.Sounds.Count(s => s == "audio1"));
-        Assert.Equal(clicks + 1, Engine.Sounds.Count(s => s == "audio3"));
+        Assert.Equal(shots, Count("audio1"));
+        Assert.Equal(clicks + 1, Count("audio3"));
     }
 
     [Fact]
@@ -194,14 +187,11 @@ public class WarmonsterTests : MsTest
     [Fact]
     public void MonstersBiteUntilTheLosePanel()
     {
-        var calls = new List<string>();
-        var app = Engine.AppHandler;
-        Engine.AppHandler = (m, a) => { calls.Add(m); return app(m, a); };
         Play("Warmonster");
         Run(8);
         Assert.InRange(M.curHP, 1, 999);
         Assert.Contains(Engine.Lines, l => l.StartsWith("[ui] HPBar: 0.9"));
-        Assert.Contains("Move", calls);     // the app shakes the phone
+        Assert.Contains("Move", Calls);     // the app shakes the phone
         M.curHP = 1;
         Run(3);
         Assert.Contains("[ui] LevelOverTitle: 失败", Engine.Lines);

@@ -7,13 +7,12 @@ public static partial class Scenes
 {
     static void Fish()
     {
-        var (_, p, myUI) = TkScene(ReciveBluetooth.GAMETYPE.鱼, Scene_TYPE.fish);
+        var (_, p, _) = TkScene(ReciveBluetooth.GAMETYPE.鱼, Scene_TYPE.fish);
         for (int i = 1; i <= 9; i++) NpcPrefab(GameType.Fish, "fish" + i, 20 + 20 * i, 0, 6);
         foreach (var n in new[] { "whiteBullet", "wang" }) Kit.Prefab(GameType.Fish, PrefabType.ItemPrefab, n, go => Kit.Add<MsDestoryObject>(go));
-        Kit.Prefab(GameType.Fish, PrefabType.UIPrefab_UIOther, "ImgGoldTip", go => { Kit.Add<RectTransform>(go); Kit.Add<Image>(go); Kit.Add<UIGoldTipView>(go); });
+        Kit.Prefab(GameType.Fish, PrefabType.UIPrefab_UIOther, "ImgGoldTip", go => { Kit.Add<RectTransform>(go); Kit.Add<UIGoldTipView>(go); });
         Kit.Prefab(GameType.Fish, PrefabType.UIPrefab_UIOther, "TxtScoreTip", go =>
         {
-            Kit.Add<RectTransform>(go);
             Kit.Add<Text>(go, t => t.fontSize = 30);
             Kit.Add<CanvasGroup>(go);
             Kit.Add<UITextTipView>(go, v => { v.duration = 0.5f; v.toFontSize = 50; });
@@ -21,13 +20,9 @@ public static partial class Scenes
         Kit.Add<ParticleSystem>(Kit.Obj("effect_bigmove", p.transform));
 
         // a pixel-sized canvas (1 unit = 1 px) in front of its own camera; the coins fly to the score at the top left
-        var ugui = Kit.Obj("UGUICamera", null, new Vector3(0, 2000, -100));
-        Kit.Add<Camera>(ugui, c => { c.orthographic = true; c.orthographicSize = 360; });
-        Kit.Add<UGUICamera>(ugui);
+        Kit.Add<UGUICamera>(Kit.UICamera(new Vector3(0, 2000, -100), null, 360, "UGUICamera").gameObject);
         var tip = Kit.Obj("UITipView", null, new Vector3(0, 2000, 0));
         Kit.Add<RectTransform>(tip);
-        var gold = Kit.Obj("goldTarget", tip.transform, new Vector3(-560, 320, 0));
-        Kit.Add<RectTransform>(gold);
-        Kit.Add<UITipView>(tip, v => Kit.Set(v, "goldTarget", gold.transform));
+        Kit.Add<UITipView>(tip, v => Kit.Set(v, "goldTarget", Kit.Obj("goldTarget", tip.transform, new Vector3(-560, 320, 0)).transform));
     }
 }

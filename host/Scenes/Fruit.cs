@@ -14,7 +14,6 @@ public static partial class Scenes
             f.tag = "FruitImage";
             Kit.Add<BoxCollider2D>(f, b => b.size = new Vector2(100, 100));
         });
-        Kit.MainCamera(new Vector3(0, 0, -10));
 
         var canvas = Kit.Obj("Canvas").transform;
         var bg = Kit.Obj("BG", canvas);

@@ -11,7 +11,7 @@ public static partial class Scenes
         var rb = Kit.Common(ReciveBluetooth.GAMETYPE.侏罗纪);
         string[] names = { "Compsognathus", "Dilophosaurus", "Dimetrodon", "Oviraptor", "Tyrannosaurus Rex" };
         for (int i = 0; i < names.Length; i++) JurDinosaur(names[i], 60 + 30 * i, 10 + 5 * i, i % 3);
-        foreach (var n in new[] { "Die", "red_blood", "JUR_AttackGound" }) Kit.Prefab(GameType.Jurassic, PrefabType.Effect, n, go => Kit.Add<MsDestoryObject>(go));
+        Kit.Effects(GameType.Jurassic, "Die", "red_blood", "JUR_AttackGound");
 
         var (cam, ui, hurt) = WalkingPlayer(rb);
         Kit.Add<NavMeshObstacle>(cam.transform.parent.gameObject);
@@ -20,25 +20,15 @@ public static partial class Scenes
             x.CrossPoint = rb.obj;
             x.zxUI = Kit.Obj("zxUI", ui.transform).transform;
             x.HurtPic = hurt;
-            x.breakTexList = new[] { Engine.Asset<Texture2D>("break0"), Engine.Asset<Texture2D>("break1") };
+            x.breakTexList = Kit.Assets<Texture2D>("break");
         });
-        Kit.Set(p, "m_Guns", new GunBase[] { JurGun<JUR_GunAK47>(p, ui, "GunAK47", 30, 30), JurGun<JUR_GunGatlin>(p, ui, "GunGatlin", 100, 20) });
+        // both guns also aim their crosshair through the NGUI camera
+        Kit.Set(p, "m_Guns", new GunBase[] {
+            Kit.Gun<JUR_GunAK47>(p.transform, "GunAK47", 30, 30, true, ui, p.zxUI),
+            Kit.Gun<JUR_GunGatlin>(p.transform, "GunGatlin", 100, 20, true, ui, p.zxUI) });
 
-        var zx = Kit.Obj("MsZXController");
-        var cgun = Kit.Add<Animator>(Kit.Obj("ZxTankCGun", zx.transform));
-        cgun.gameObject.SetActive(false);
-        Kit.Add<MsZXController>(zx, z => { z.ZxTankAim = Kit.Add<Animator>(Kit.Obj("ZxTankAim", zx.transform)); z.ZxTankCGun = cgun; });
-
-        var scene = Kit.Add<JUR_SceneCtrl>(Kit.Obj("JUR_SceneCtrl"));
-        var moves = new Transform[3];
-        for (int r = 0; r < 4; r++)
-        {
-            if (r > 0) moves[r - 1] = Kit.Obj("movePoint" + r, null, new Vector3(0, 0, 60 * r)).transform;
-            Kit.Set(scene, "region" + (r + 1) + "BornPoints", new[] {
-                Kit.Obj("born" + r + "a", null, new Vector3(0, 0, 60 * r + 30)).transform,
-                Kit.Obj("born" + r + "b", null, new Vector3(0, 0, 60 * r + 36)).transform });
-        }
-        Kit.Set(scene, "movePoints", moves);
+        Kit.ZX();
+        Regions(Kit.Add<JUR_SceneCtrl>(Kit.Obj("JUR_SceneCtrl")), 4);
 
         Kit.Box(Kit.Obj("Ground", null, new Vector3(0, -1.5f, 100), "gound", "ABC"), new Vector3(100, 1, 400));
         // beside the first born point, off the line of fire: the joystick aims at it (x,y = 793,511)
@@ -77,14 +67,5 @@ public static partial class Scenes
                 x.audioID_die = 5;
             });
         });
-    }
-
-    // a Jurassic gun also aims its crosshair through the NGUI camera
-    static T JurGun<T>(JUR_PlayerCtrl p, Camera ui, string name, int maxBullet, float attack) where T : GunBase
-    {
-        var g = Kit.Gun<T>(p.transform, name, maxBullet, attack, true);
-        Kit.Set(g, "uCamera", ui);
-        Kit.Set(g, "zxUI", p.zxUI);
-        return g;
     }
 }

@@ -40,7 +40,7 @@ public static partial class Scenes
         var eq = Kit.Add<EquationNum>(eqGo, e =>
         {
             e._audio = Kit.Add<AudioSource>(eqGo);
-            e._audioclip = Kit.Clips("number", 5);
+            e._audioclip = Kit.Assets<AudioClip>("number", 5);
             e.NextEquationAnim = anim;
             e.Panel = panel;
             e.StarPS = Engine.Prefab("StarPS", go => Kit.Add<ParticleSystem>(go));

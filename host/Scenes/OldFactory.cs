@@ -10,7 +10,7 @@ public static partial class Scenes
     static void OldFactory()
     {
         Kit.Common(ReciveBluetooth.GAMETYPE.海报);
-        foreach (var n in new[] { "green_blood", "AttackGound" }) Kit.Prefab(GameType.OldFactory, PrefabType.Effect, n, go => Kit.Add<MsDestoryObject>(go));
+        Kit.Effects(GameType.OldFactory, "green_blood", "AttackGound");
         for (int i = 1; i <= 3; i++) Kit.Prefab(GameType.OldFactory, PrefabType.RolePrefab, "monster" + i, HbMonster);
 
         // stage s's points lie 40s further on the map: each move of the map (by 40) brings them 20 and 24 ahead of the camera
@@ -29,16 +29,13 @@ public static partial class Scenes
         Kit.Box(cam.gameObject, new Vector3(2, 2, 2), true);
         Kit.Add<LineRenderer>(cam.gameObject, l => l.enabled = false);
         Kit.Add<CameraMotionBlur>(cam.gameObject, b => b.enabled = false);
-        var muzzle = Kit.Obj("GunFire", cam.transform, new Vector3(0.3f, -0.3f, 1));
-        Kit.Add<MeshRenderer>(muzzle, r => r.enabled = false);
-        Kit.Add<MeshRenderer>(Kit.Obj("GunFire1", muzzle.transform), r => r.enabled = false);
-        var flash = Kit.Add<JUR_GunFireFrameAnimation>(muzzle, f => Kit.Set(f, "m_Textures", new[] { Engine.Asset<Texture2D>("fire0"), Engine.Asset<Texture2D>("fire1") }));
+        var flash = Kit.GunFire(cam.transform, new Vector3(0.3f, -0.3f, 1));
         var fire = Kit.Obj("fireHitpoint", cam.transform, new Vector3(0, 0, 5));
         Kit.Box(fire, new Vector3(4, 3, 10), true).enabled = false;
         Kit.Add<HBPlayerHitPoint>(fire);
         fire.SetActive(false);
 
-        var ui = Kit.Add<Camera>(Kit.Obj("uCamera", null, new Vector3(0, 0, -100)), c => c.orthographic = true);
+        var ui = Kit.UICamera(new Vector3(0, 0, -100));
         foreach (var n in new[] { "level", "hpDemage", "hpDemage1", "hpDemage2" })
         {
             var go = Kit.Obj(n, ui.transform);
@@ -47,10 +44,7 @@ public static partial class Scenes
             Kit.Add<TweenAlpha>(go, t => { t.from = 1; t.to = 0; t.duration = 2; t.enabled = false; });
         }
 
-        var zx = Kit.Obj("MsZXController");
-        var cgun = Kit.Add<Animator>(Kit.Obj("ZxTankCGun", zx.transform));
-        cgun.gameObject.SetActive(false);
-        Kit.Add<MsZXController>(zx, z => { z.ZxTankAim = Kit.Add<Animator>(Kit.Obj("ZxTankAim", zx.transform)); z.ZxTankCGun = cgun; });
+        Kit.ZX();
 
         Kit.Add<HbController>(Kit.Obj("HbController"), h =>
         {
@@ -62,7 +56,7 @@ public static partial class Scenes
             h.layerList = 1 << LayerMask.NameToLayer("ABC");
             h.CrossPoint = Kit.Obj("CrossPoint", cam.transform, new Vector3(0, 0, 20)).transform;
             Kit.Set(h, "m_GunFireFrameAnimation", flash);
-            h.breakTexList = new[] { Engine.Asset<Texture2D>("break0"), Engine.Asset<Texture2D>("break1") };
+            h.breakTexList = Kit.Assets<Texture2D>("break");
         });
     }
 

@@ -41,18 +41,15 @@ public static partial class Scenes
         }
         // the blast of a grenade or bucket: a trigger hurting the enemies in it
         Kit.Prefab(game, PrefabType.Effect, "Exp_Wave_06", go => { Kit.Box(go, new Vector3(8, 8, 8), true); Kit.Add<JJBomb>(go); Kit.Add<WFX_Demo_DeleteAfterDelay>(go); });
-        foreach (var n in new[] { "Blood_Effect", "AttackGound" }) Kit.Prefab(game, PrefabType.Effect, n, go => Kit.Add<MsDestoryObject>(go));
+        Kit.Effects(game, "Blood_Effect", "AttackGound");
 
         Kit.Box(Kit.Obj("Ground", null, new Vector3(0, -0.5f, 200), "gound"), new Vector3(400, 1, 800));
         Kit.Box(Kit.Obj("Bucket", null, new Vector3(-6, 0, 20), "Bucket"), new Vector3(1, 1.6f, 1), false, new Vector3(0, 0.8f, 0));
 
         var uiRoot = Kit.Obj("UI Root", null, new Vector3(0, -1000, 0));
         uiRoot.transform.localScale = Vector3.one * (2f / 720);    // NGUI: 720 pixels high, orthographic size 1
-        var ui = Kit.Add<Camera>(Kit.Obj("uCamera", uiRoot.transform), c => { c.orthographic = true; c.orthographicSize = 1; });
-        var zx = Kit.Obj("zx", uiRoot.transform);
-        var cgun = Kit.Add<Animator>(Kit.Obj("ZxTankCGun", zx.transform));
-        cgun.gameObject.SetActive(false);
-        Kit.Add<MsZXController>(zx, z => { z.ZxTankAim = Kit.Add<Animator>(Kit.Obj("ZxTankAim", zx.transform)); z.ZxTankCGun = cgun; });
+        var ui = Kit.UICamera(Vector3.zero, uiRoot.transform, 1);
+        var zx = Kit.ZX(uiRoot.transform).gameObject;
         var sightBG = Kit.Add<UISprite>(Kit.Obj("sightBG", uiRoot.transform), s => s.alpha = 0);
         Kit.Add<TweenAlpha>(sightBG.gameObject, t => t.enabled = false);
         Kit.Add<TweenPosition>(sightBG.gameObject, t => t.enabled = false);
@@ -62,14 +59,7 @@ public static partial class Scenes
         var jump = Kit.Obj("jump", uiRoot.transform);
         Kit.Add<UILabel>(jump);
         Kit.Add<TweenAlpha>(jump, t => { t.from = 1; t.to = 0; t.duration = 3; t.enabled = false; });
-        foreach (var n in new[] { "hpDemage", "hpDemage1" })
-        {
-            var go = Kit.Obj(n, uiRoot.transform);
-            if (n == "hpDemage1") Kit.Add<UITexture>(go); else Kit.Add<UISprite>(go);
-            Kit.Add<TweenAlpha>(go, t => { t.from = 1; t.to = 0; t.enabled = false; });
-        }
-        var hurt = Kit.Obj("HurtPic", uiRoot.transform);
-        hurt.SetActive(false);
+        var hurt = Kit.Overlays(uiRoot.transform, "hpDemage", "hpDemage1");
 
         var player = Kit.Obj("Player", null, new Vector3(0, 1, 0));
         var cam = Kit.MainCamera(Vector3.zero, player.transform);
@@ -92,7 +82,7 @@ public static partial class Scenes
             x.sightBG = sightBG;
             x.sight = sight;
             x.HurtPic = hurt;
-            x.breakTexList = new[] { Engine.Asset<Texture2D>("break0"), Engine.Asset<Texture2D>("break1") };
+            x.breakTexList = Kit.Assets<Texture2D>("break");
             x.shootSound = Kit.Add<AudioSource>(player, a => { a.clip = Engine.Asset<AudioClip>("sniperShot"); a.playOnAwake = false; });
             Kit.Set(x, "skillIcon", Kit.Add<Image>(Kit.Obj("skillIcon", uiRoot.transform)));
             Kit.Set(x, "iconImage", new[] { Engine.Asset<Sprite>("iconSmallGun"), Engine.Asset<Sprite>("iconBigGun") });

@@ -17,7 +17,7 @@ public static partial class Scenes
                 Kit.Box(go, new Vector3(1, 1, 4));
                 Kit.Add<Rigidbody>(go, r => r.isKinematic = true);
             });
-        foreach (var n in new[] { "effect_lightExplode", "effect_starExplode" }) Kit.Prefab(GameType.Space, PrefabType.Effect, n, go => Kit.Add<MsDestoryObject>(go));
+        Kit.Effects(GameType.Space, "effect_lightExplode", "effect_starExplode");
         // the black hole of the level transition: its disc "c" shows the next level's sky
         tk.BlackHoldePrefab = Engine.Prefab("BlackHole", go => Kit.Add<MeshRenderer>(Kit.Obj("c", go.transform)));
         var waves = Kit.Add<TK_WavesView>(Kit.Obj("waves", myUI.parent));
@@ -37,20 +37,16 @@ public static partial class Scenes
         Kit.Add<CameraMotionBlur>(cam.gameObject, b => b.enabled = false);
         Kit.Add<Skybox>(cam.gameObject, s => s.enabled = false);
 
-        var ui = Kit.Add<Camera>(Kit.Obj("uCamera", Kit.Obj("UI Root", null, new Vector3(0, 1000, 0)).transform), c => { c.orthographic = true; c.orthographicSize = 1; });
+        var ui = Kit.UICamera(Vector3.zero, Kit.Obj("UI Root", null, new Vector3(0, 1000, 0)).transform, 1);
         var hurt = Kit.Overlays(ui, "hpDemage", "hpDemage1");
 
-        var zx = Kit.Obj("MsZXController");
-        var cgun = Kit.Add<Animator>(Kit.Obj("ZxTankCGun", zx.transform));
-        cgun.gameObject.SetActive(false);
-        var mz = Kit.Add<MsZXController>(zx, z => { z.ZxTankAim = Kit.Add<Animator>(Kit.Obj("ZxTankAim", zx.transform)); z.ZxTankCGun = cgun; });
-
+        var mz = Kit.ZX();
         var myUI = Kit.Obj("myUIPoint", ui.transform).transform;
         var p = Kit.Add<PlayerCtrl>(cam.gameObject, x =>
         {
             x.HurtPic = hurt;
             x.msZX = mz;
-            x.breakTexList = new[] { Engine.Asset<Texture2D>("break0"), Engine.Asset<Texture2D>("break1") };
+            x.breakTexList = Kit.Assets<Texture2D>("break");
             Kit.Set(x, "bulletPos", Kit.Obj("bulletPos", cam.transform, new Vector3(0, -0.5f, 1)).transform);
             Kit.Set(x, "CrossPoint", Kit.Obj("CrossPoint", cam.transform, new Vector3(0, 0, 50)).transform);
             Kit.Set(x, "uCamera", ui);
@@ -64,11 +60,8 @@ public static partial class Scenes
             var born = new Transform[5];
             for (int i = 0; i < 5; i++) born[i] = Kit.Obj("bronpos" + i, null, new Vector3(-20 + 10 * i, 0, 40 + 5 * i)).transform;
             Kit.Set(t, "bronpos", born);
-            Material[] mats = new Material[3];
-            Texture[] texs = new Texture[3];
-            for (int i = 0; i < 3; i++) { mats[i] = Engine.Asset<Material>("sky" + i); texs[i] = Engine.Asset<Texture2D>("skyTex" + i); }
-            Kit.Set(t, "skyboxMaterials", mats);
-            Kit.Set(t, "skyboxTextures", texs);
+            Kit.Set(t, "skyboxMaterials", Kit.Assets<Material>("sky", 3));
+            Kit.Set(t, "skyboxTextures", Kit.Assets<Texture2D>("skyTex", 3));
             Kit.Set(t, "nguiCamer", ui);
         });
         return (tk, p, myUI);
@@ -92,6 +85,6 @@ public static partial class Scenes
         var go = Kit.Obj(name, parent);
         Kit.Add<RectTransform>(go);
         Kit.Add<RawImage>(go, r => r.enabled = false);
-        return Kit.Add<RawImageAnimation>(go, a => { Kit.Set(a, "textures", new Texture[] { Engine.Asset<Texture2D>(name + "0"), Engine.Asset<Texture2D>(name + "1") }); Kit.Set(a, "isLoop", loop); });
+        return Kit.Add<RawImageAnimation>(go, a => { Kit.Set(a, "textures", Kit.Assets<Texture2D>(name)); Kit.Set(a, "isLoop", loop); });
     }
 }

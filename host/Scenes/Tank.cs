@@ -26,14 +26,11 @@ public static partial class Scenes
 
         Kit.Box(Kit.Obj("Ground", null, new Vector3(0, -0.5f, 0), "gound"), new Vector3(400, 1, 400));
 
-        var ui = Kit.Add<Camera>(Kit.Obj("UICamera", null, new Vector3(0, -1000, -10)), c => { c.orthographic = true; c.orthographicSize = 1; });
+        var ui = Kit.UICamera(new Vector3(0, -1000, -10), null, 1, "UICamera");
         var hurt = Kit.Overlays(ui, "hpDemage", "hpDemage1");
         var uiPoint = Kit.Obj("zxUI", ui.transform).transform;
 
-        var zx = Kit.Obj("MsZXController", ui.transform);
-        var cgun = Kit.Add<Animator>(Kit.Obj("ZxTankCGun", zx.transform));
-        cgun.gameObject.SetActive(false);
-        Kit.Add<MsZXController>(zx, z => { z.ZxTankAim = Kit.Add<Animator>(Kit.Obj("ZxTankAim", zx.transform)); z.ZxTankCGun = cgun; });
+        Kit.ZX(ui.transform);
 
         var player = Kit.Obj("PlayerTank", null, new Vector3(0, 1.5f, 0), "Player", "body");
         var t = player.transform;
@@ -64,7 +61,7 @@ public static partial class Scenes
             a.HurtPic = hurt;
             a.TankAttackSmoke = Kit.Add<ParticleSystem>(Kit.Obj("TankAttackSmoke", a.Fireposition));
             a.TankAttackAnim = Kit.Add<Animator>(turret);
-            a.breakTexList = new[] { Engine.Asset<Texture2D>("break0"), Engine.Asset<Texture2D>("break1") };
+            a.breakTexList = Kit.Assets<Texture2D>("break");
             a.uCamera = ui;
             a.myUIPoint = uiPoint;
         });

@@ -23,14 +23,8 @@ public static partial class Scenes
             Kit.Prefab(g, PrefabType.Effect, n, go => { });
 
         var cam = Kit.MainCamera(new Vector3(0, 1.5f, -3));
-        var gun = Kit.Obj("Gun", cam.transform, new Vector3(0.3f, -0.3f, 0.5f));
-        var fire = Kit.Add<JUR_GunFireFrameAnimation>(Kit.Obj("GunFire", gun.transform), f =>
-        {
-            Kit.Set(f, "m_Textures", new[] { Engine.Asset<Texture2D>("fire0"), Engine.Asset<Texture2D>("fire1") });
-            Kit.Add<MeshRenderer>(f.gameObject).enabled = false;
-            Kit.Add<MeshRenderer>(Kit.Obj("GunFire1", f.transform)).enabled = false;
-        });
-        var ui = Kit.Add<Camera>(Kit.Obj("uCamera", null, new Vector3(0, 1000, 0)), c => c.orthographic = true);
+        var fire = Kit.GunFire(cam.transform, new Vector3(0.3f, -0.3f, 0.5f));
+        var ui = Kit.UICamera(new Vector3(0, 1000, 0));
 
         var exit = Kit.Obj("ExitPos", null, Vector3.zero, "Player");
         Kit.Box(exit, new Vector3(2, 4, 2), true);
@@ -51,7 +45,7 @@ public static partial class Scenes
         var line = Kit.Add<LineRenderer>(Kit.Obj("LineShoot"), l => l.enabled = false);
         var m = Kit.Add<DefensiveTowerGameManager>(go, x =>
         {
-            x._audioList = Kit.Clips("td", 17);
+            x._audioList = Kit.Assets<AudioClip>("td", 17);
             x.Aggressivity = 2.2f;   // a hit of attack A costs the headquarters A HP
             x.MonsterCreat = new[] { Kit.Obj("MonsterCreat0", null, new Vector3(0, 0, 60)).transform, Kit.Obj("MonsterCreat1", null, new Vector3(8, 0, 60)).transform };
             x.BossPostion = new[] { Kit.Obj("BossPostion0", null, new Vector3(-8, 0, 64)).transform, Kit.Obj("BossPostion1", null, new Vector3(8, 0, 64)).transform };
@@ -85,12 +79,7 @@ public static partial class Scenes
                 a.TowerID = id;
                 a.shuijing = shuijin;
                 a.Fire = Kit.Obj("Fire", t.transform, new Vector3(-6, 5, 0)).transform;
-                if (id == 2)
-                {
-                    a.Electric = Kit.Obj("Electric", a.Fire);
-                    Kit.Add<LineRenderer>(a.Electric);
-                    Kit.Add<UVChangLightning>(a.Electric);
-                }
+                if (id == 2) Kit.Add<UVChangLightning>(a.Electric = Kit.Obj("Electric", a.Fire));   // with its LineRenderer
                 else a.Bullet = Engine.Prefab(id == 1 ? "Arrow" : "FireBall", b => TowerBullet(b, id, 30, id == 1 ? 20 : 30));
             });
         }

@@ -9,9 +9,7 @@ public static partial class Scenes
         var (m, ui) = MsScene(GameType.Warmonster, ReciveBluetooth.GAMETYPE.魔兽追猎, MsCreatMonster.SceneType.ms, "green_blood_big");
         // msMonster1..3 bite, 4 breathes fire, 5 throws monsterBullet from afar
         for (int i = 1; i <= 5; i++) MsMonsterPrefab(GameType.Warmonster, "msMonster" + i, i == 5 ? 1 : i == 4 ? 2 : 0, 60 + 20 * i, 5 + 2 * i);
-        var ak = Kit.Gun<GunAK47_Warmonster>(m.transform, "GunAK47", 30, 20, true);
-        Kit.Set(ak, "uCamera", ui);
-        Kit.Set(ak, "zxUI", m.myUIPoint);
+        var ak = Kit.Gun<GunAK47_Warmonster>(m.transform, "GunAK47", 30, 20, true, ui, m.myUIPoint);
         var gatlin = Kit.Gun<GunGatlin_Warmonster>(m.transform, "GunGatlin", 100, 30, true);
         Kit.Set(gatlin, "m_ZxHelper", m.transform);
         Kit.Set(m, "m_Guns", new GunBase[] { ak, gatlin });
@@ -28,17 +26,16 @@ public static partial class Scenes
         var cam = Kit.MainCamera(Vector3.zero, player.transform);
         rb.obj = Kit.Obj("CrossPoint", cam.transform, new Vector3(0, 0, 11)).transform;
         rb.obj1 = Kit.Obj("CrossPoint1", cam.transform, new Vector3(0, 0, 11)).transform;
-        var ui = Kit.Add<Camera>(Kit.Obj("uCamera", null, new Vector3(0, 0, -100)), c => c.orthographic = true);
+        var ui = Kit.UICamera(new Vector3(0, 0, -100));
         return (cam, ui, Kit.Overlays(ui, "hpDemage", "hpDemage1", "hpDemage2", "hpDemage3"));
     }
 
     // The player (NavMeshAgent parent, camera with MsManager, "mine" tagged target), crosshair, HUD, regions and a bucket.
-    // Region r sits at z = 60r on the camera's line; its monsters are born 30 and 36 ahead of it.
     static (MsManager, Camera) MsScene(GameType game, ReciveBluetooth.GAMETYPE type, MsCreatMonster.SceneType sceneType, string blood)
     {
         var rb = Kit.Common(type);
         Kit.Prefab(GameType.Warmonster, PrefabType.ItemPrefab, "monsterBullet", go => { Kit.Add<MsMonsterBullet>(go); Kit.Box(go, Vector3.one, true); });
-        foreach (var n in new[] { blood, "AttackGound" }) Kit.Prefab(game, PrefabType.Effect, n, go => Kit.Add<MsDestoryObject>(go));
+        Kit.Effects(game, blood, "AttackGound");
 
         var (cam, ui, hurt) = WalkingPlayer(rb);
         var m = Kit.Add<MsManager>(cam.gameObject, x =>
@@ -46,31 +43,32 @@ public static partial class Scenes
             x.CrossPoint = rb.obj;
             x.myUIPoint = Kit.Obj("zxUI", ui.transform).transform;
             x.HurtPic = hurt;
-            x.breakTexList = new[] { Engine.Asset<Texture2D>("break0"), Engine.Asset<Texture2D>("break1") };
+            x.breakTexList = Kit.Assets<Texture2D>("break");
         });
 
-        var zx = Kit.Obj("MsZXController");
-        var cgun = Kit.Add<Animator>(Kit.Obj("ZxTankCGun", zx.transform));
-        cgun.gameObject.SetActive(false);
-        Kit.Add<MsZXController>(zx, z => { z.ZxTankAim = Kit.Add<Animator>(Kit.Obj("ZxTankAim", zx.transform)); z.ZxTankCGun = cgun; });
-
-        int regions = sceneType == MsCreatMonster.SceneType.ms ? 3 : 5;
-        var creat = Kit.Add<MsCreatMonster>(Kit.Obj("MsCreatMonster"), c => c.sceneType = sceneType);
-        var moves = new Transform[regions - 1];
-        for (int r = 0; r < regions; r++)
-        {
-            if (r > 0) moves[r - 1] = Kit.Obj("movePoint" + r, null, new Vector3(0, 0, 60 * r)).transform;
-            Kit.Set(creat, "region" + (r + 1) + "BornPoints", new[] {
-                Kit.Obj("born" + r + "a", null, new Vector3(0, 0, 60 * r + 30)).transform,
-                Kit.Obj("born" + r + "b", null, new Vector3(0, 0, 60 * r + 36)).transform });
-        }
-        Kit.Set(creat, "movePoints", moves);
+        Kit.ZX();
+        Regions(Kit.Add<MsCreatMonster>(Kit.Obj("MsCreatMonster"), c => c.sceneType = sceneType), sceneType == MsCreatMonster.SceneType.ms ? 3 : 5);
 
         // off the centre line: the joystick aims at it (x,y = 767,511)
         var bucket = Kit.Obj("Bucket", null, new Vector3(-2, 0, 22), "Bucket", "ABC");
         Kit.Box(bucket, new Vector3(1.5f, 2, 1.5f));
         Kit.Add<MS_Bucket>(bucket, b => { Kit.Set(b, "explodePrefab", Engine.Prefab("Explode", e => Kit.Add<MsDestoryObject>(e))); Kit.Set(b, "radius", 3f); });
         return (m, ui);
+    }
+
+    // the regions of a monster spawner (MsCreatMonster, JUR_SceneCtrl): region r sits at z = 60r on the camera's line
+    // (movePoints from region 1 on); its monsters are born 30 and 36 ahead of it
+    static void Regions(Component spawner, int count)
+    {
+        var moves = new Transform[count - 1];
+        for (int r = 0; r < count; r++)
+        {
+            if (r > 0) moves[r - 1] = Kit.Obj("movePoint" + r, null, new Vector3(0, 0, 60 * r)).transform;
+            Kit.Set(spawner, "region" + (r + 1) + "BornPoints", new[] {
+                Kit.Obj("born" + r + "a", null, new Vector3(0, 0, 60 * r + 30)).transform,
+                Kit.Obj("born" + r + "b", null, new Vector3(0, 0, 60 * r + 36)).transform });
+        }
+        Kit.Set(spawner, "movePoints", moves);
     }
 
     // kind 0 bites (NearAttack), 1 shoots monsterBullet from afar (FarAttack), 2 breathes fire (FireAttack)

@@ -7,10 +7,7 @@ public static partial class Scenes
     static void Wow()
     {
         var p = JJScene(GameType.Wow, ReciveBluetooth.GAMETYPE.战地, 3);
-        var ak = Kit.Gun<GunAK47_Wow>(p.mainCamera.transform, "GunAK47", 50, 50, false);
-        Kit.Set(ak, "m_BulletPrefb", Engine.Prefab("bulletAK", b => Kit.Add<NormalBullet>(b)));
-        Kit.Set(ak, "uCamera", p.uCamera);
-        Kit.Set(ak, "zxUI", p.zx.transform);
+        var ak = Kit.Gun<GunAK47_Wow>(p.mainCamera.transform, "GunAK47", 50, 50, true, p.uCamera, p.zx.transform);
         Kit.Set(p, "m_Guns", new GunBase[] { ak, Kit.Gun<GunSniper>(p.mainCamera.transform, "GunSniper", 0, 0, false) });
 
         var box = Kit.Obj("Box", null, new Vector3(6, 0, 15), "Box");

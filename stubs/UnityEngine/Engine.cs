@@ -97,7 +97,7 @@ namespace UnityEngine
 
         public static void Reset()
         {
-            foreach (var go in s_Objects.Concat(s_AssetObjects)) { go.m_Destroyed = true; foreach (var c in go.m_Components) c.m_Destroyed = true; }
+            foreach (var go in s_Objects.Concat(s_AssetObjects)) MarkDestroyed(go);
             foreach (var a in s_Assets.Values) if (!(a is null)) a.m_Destroyed = true;
             s_Objects.Clear(); s_AssetObjects.Clear(); s_Scenes.Clear(); s_Assets.Clear(); s_Coroutines.Clear(); s_Invokes.Clear();
             s_PendingDestroy.Clear(); s_Ops.Clear(); s_UI.Clear();
@@ -141,8 +141,9 @@ namespace UnityEngine
                 Tick(true);
                 Phase("LateUpdate");
                 RunCoroutines(true);
-                var due = s_PendingDestroy.FindAll(p => p.Value <= Time.s_Time + 1e-6);
-                s_PendingDestroy.RemoveAll(p => p.Value <= Time.s_Time + 1e-6);
+                Predicate<KeyValuePair<Object, double>> isDue = p => p.Value <= Time.s_Time + 1e-6;
+                var due = s_PendingDestroy.FindAll(isDue);
+                s_PendingDestroy.RemoveAll(isDue);
                 foreach (var p in due) DestroyNow(p.Key);
                 TickOps();
                 if (s_PendingLoad >= 0) LoadPending();
@@ -237,8 +238,7 @@ namespace UnityEngine
             var m = Method(mb.GetType(), name, 0);
             return m is null ? null : Call(mb, m, null);
         }
-        internal static void Message(GameObject go, string method, object arg = null) => Send(go, method, arg);
-        static bool Send(GameObject go, string method, object arg)
+        internal static bool Send(GameObject go, string method, object arg = null)
         {
             bool any = false;
             foreach (var c in go.m_Components.ToArray())
@@ -274,6 +274,11 @@ namespace UnityEngine
             foreach (var g in Subtree(go)) foreach (var c in g.m_Components.ToArray()) if (c is MonoBehaviour mb) Refresh(mb);
         }
 
+        static void MarkDestroyed(GameObject go)
+        {
+            go.m_Destroyed = true;
+            foreach (var c in go.m_Components) c.m_Destroyed = true;
+        }
         internal static void DestroyLater(Object obj, float t) => s_PendingDestroy.Add(new KeyValuePair<Object, double>(obj, Time.s_Time + t));
         internal static void DestroyNow(Object o)
         {
@@ -286,7 +291,7 @@ namespace UnityEngine
                 foreach (var mb in all.SelectMany(g => g.m_Components.OfType<MonoBehaviour>()).ToList())
                     if (mb.m_Awake) CallMessage(mb, "OnDestroy");
                 go.m_Transform.Link(null);
-                foreach (var g in all) { g.m_Destroyed = true; foreach (var c in g.m_Components) c.m_Destroyed = true; }
+                foreach (var g in all) MarkDestroyed(g);
             }
             else if (o is Transform t)
                 Debug.LogError("Can't destroy Transform component of '" + t.name + "'. If you want to destroy the game object, please call 'Destroy' on the game object instead.");

@@ -366,9 +366,9 @@ namespace UnityEngine
         static void Send(GameObject go, Collider c, string method, object arg)
         {
             if (go == null || !go.activeInHierarchy) return;
-            Engine.Message(go, method, arg);
+            Engine.Send(go, method, arg);
             Rigidbody rb = c != null ? c.attachedRigidbody : null;
-            if (rb != null && rb.gameObject != go && rb.gameObject.activeInHierarchy) Engine.Message(rb.gameObject, method, arg);
+            if (rb != null && rb.gameObject != go && rb.gameObject.activeInHierarchy) Engine.Send(rb.gameObject, method, arg);
         }
     }
 

@@ -90,9 +90,9 @@ namespace UnityEngine
         public void Translate(Vector3 t) => Translate(t, Space.Self);
         public void Translate(Vector3 t, Space relativeTo) => position += relativeTo == Space.Self ? TransformDirection(t) : t;
         public void Rotate(Vector3 eulers) => Rotate(eulers, Space.Self);
-        public void Rotate(Vector3 eulers, Space relativeTo) => Turn(Quaternion.Euler(eulers), relativeTo);
-        void Turn(Quaternion q, Space relativeTo)
+        public void Rotate(Vector3 eulers, Space relativeTo)
         {
+            Quaternion q = Quaternion.Euler(eulers);
             if (relativeTo == Space.Self) localRotation = m_LocalRotation * q;
             else rotation = q * rotation;
         }

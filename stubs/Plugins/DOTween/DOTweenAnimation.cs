@@ -107,17 +107,23 @@ namespace DG.Tweening
                 case DOTweenAnimationType.Scale:
                 case DOTweenAnimationType.PunchScale: transform.localScale = v; break;
                 case DOTweenAnimationType.Fade:
+                    // the same target Read takes its alpha from
                     Graphic graphic = GetComponent<Graphic>();
-                    CanvasGroup group = GetComponent<CanvasGroup>();
-                    Renderer ren = GetComponent<Renderer>();
                     if (graphic != null)
                     {
                         Color c = graphic.color;
                         c.a = v.x;
                         graphic.color = c;
+                        break;
                     }
-                    else if (group != null) group.alpha = v.x;
-                    else if (ren != null)
+                    CanvasGroup group = GetComponent<CanvasGroup>();
+                    if (group != null)
+                    {
+                        group.alpha = v.x;
+                        break;
+                    }
+                    Renderer ren = GetComponent<Renderer>();
+                    if (ren != null)
                     {
                         Color c = ren.material.color;
                         c.a = v.x;
