@@ -1,11 +1,12 @@
 using System;
 using System.Collections.Concurrent;
 using System.Diagnostics;
+using System.Globalization;
 using System.Threading;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
-// The start: Unity's player loop on the stand-in engine, the phone's screen (console) and touch/gun input (standard input).
+// The start: Unity's player loop on the stand-in engine, the phone's screen (console) and touch/gun/pose input (standard input).
 // dotnet run --project host -- [<game>] [--scene <first scene>] [--gun <gun type>]
 public static class Program
 {
@@ -57,10 +58,22 @@ public static class Program
         return 0;
     }
 
-    static void Handle(string line, App app)
+    public static void Handle(string line, App app)
     {
         if (line.Length == 0) return;
         if (line == "quit") app.Exited = true;
+        else if (line.StartsWith("turn "))
+        {
+            var pose = line.Substring(5).Split(',');
+            if (pose.Length == 2 && float.TryParse(pose[0], NumberStyles.Float, CultureInfo.InvariantCulture, out float yaw)
+                && float.TryParse(pose[1], NumberStyles.Float, CultureInfo.InvariantCulture, out float pitch))
+            {
+                // the phone's attitude as its gyroscope reports it (right-handed): yaw right, pitch up from the start pose
+                Quaternion q = Quaternion.Euler(-pitch, yaw, 0);
+                Engine.GyroAttitude = new Quaternion(q.x, q.y, -q.z, -q.w);
+            }
+            else Console.WriteLine("[host] turn takes <yaw>,<pitch> in degrees, e.g. 'turn 30,0'");
+        }
         else if (line.StartsWith("tap "))
         {
             if (!Engine.Tap(line.Substring(4).Trim())) Console.WriteLine("[host] nothing to tap named '" + line.Substring(4).Trim() + "'");

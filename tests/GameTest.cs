@@ -50,12 +50,18 @@ public abstract class GameTest : IDisposable
         Engine.Step(Dt);
     }
 
-    // turns the phone so that the camera looks at `target` (the gyro controllers read Input.gyro.attitude)
-    protected static void Aim(Vector3 target)
+    // the player turns the phone, as the host's line "turn <yaw>,<pitch>" (the gyro camera follows in the next frame)
+    protected void Turn(float yaw, float pitch)
     {
-        Quaternion r = Quaternion.LookRotation(target - Camera.main.transform.position);
-        Engine.GyroAttitude = new Quaternion(r.x, r.y, -r.z, -r.w);
+        Program.Handle(FormattableString.Invariant($"turn {yaw},{pitch}"), App);
         Engine.Step(Dt);
+    }
+
+    // turns the phone so that the camera (level at the start) looks at `target`
+    protected void Aim(Vector3 target)
+    {
+        Vector3 d = target - Camera.main.transform.position;
+        Turn((float)Math.Atan2(d.x, d.z) * Mathf.Rad2Deg, (float)Math.Atan2(d.y, new Vector2(d.x, d.z).magnitude) * Mathf.Rad2Deg);
     }
 
     // plays the guide through: waits (up to 6 s) for the game to start it, then sends each remaining step's gun data

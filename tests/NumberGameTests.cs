@@ -20,15 +20,9 @@ public class NumberGameTests : GameTest
     }
 
     // the player turns the phone to the number; the aim collider follows the camera
-    static void AimAt(int n)
-    {
-        Camera.main.transform.LookAt(Num(n).position);
-        Engine.Step(Dt);
-    }
-
     void Shoot(int n)
     {
-        AimAt(n);
+        Aim(Num(n).position);
         Gun("a");
     }
 
@@ -47,7 +41,7 @@ public class NumberGameTests : GameTest
     }
 
     [Fact]
-    public void RightAnswer_HidesTheNumber_CountsIt_ThenTheNextAnimationSetsANewEquation()
+    public void TurnedToTheRightAnswer_HidesTheNumber_CountsIt_ThenTheNextAnimationSetsANewEquation()
     {
         Load("NumberGame");
         int c = Answer();
@@ -81,7 +75,7 @@ public class NumberGameTests : GameTest
     public void ShotAtNoNumber_CountsNothing_WrongAnswer_ShakesTheNumber_CountsIt_ShowsTheAnswer_ThenTheNextEquation()
     {
         Load("NumberGame");
-        Camera.main.transform.LookAt(new Vector3(0, 20, 10));
+        Aim(new Vector3(0, 20, 10));
         Gun("a");
         Assert.Equal(new[] { "number4" }, Engine.Sounds);
         Assert.True(Eq.IsShoot);
@@ -132,14 +126,15 @@ public class NumberGameTests : GameTest
         Load("NumberGame");
         int first = Enumerable.Range(0, 10).First(i => Num(i).position == new Vector3(0, 0, 10));
         int other = (first + 1) % 10;
-        Image Aim(int n) { return Num(n).GetComponent<NumberLook>().Aim; }
+        Image Mark(int n) { return Num(n).GetComponent<NumberLook>().Aim; }
         Assert.Equal(new Vector3(140, 140, 140), Num(first).localScale);
-        Assert.Equal(new Color(1, 0, 0), Aim(first).color);
-        AimAt(other);
+        Assert.Equal(new Color(1, 0, 0), Mark(first).color);
+        Aim(Num(other).position);
+        Engine.Step(Dt);    // the camera turned in the last Update: the triggers see it now
         Assert.Equal(new Vector3(105, 105, 105), Num(first).localScale);
-        Assert.Equal(new Color(1, 1, 1), Aim(first).color);
+        Assert.Equal(new Color(1, 1, 1), Mark(first).color);
         Assert.Equal(new Vector3(140, 140, 140), Num(other).localScale);
-        Assert.Equal(new Color(1, 0, 0), Aim(other).color);
+        Assert.Equal(new Color(1, 0, 0), Mark(other).color);
     }
 
     [Fact]

@@ -31,9 +31,9 @@ public class TowerDefenceTests : GameTest
     }
 
     // the phone turned to the monster, the trigger pulled (no frame stepped yet)
-    static void Shoot(Moveing m)
+    void Shoot(Moveing m)
     {
-        Camera.main.transform.LookAt(m.transform.position + Vector3.up * 1.5f);
+        Aim(m.transform.position + Vector3.up * 1.5f);
         Engine.SendMessage("ReciveBluetooth", "eee", "a");
     }
 

@@ -36,7 +36,7 @@ public class WowTests : JJTest
         Play("Wow");
         var box = GameObject.Find("Box");
         float z = box.transform.position.z;
-        Aim(0, 21.8f);
+        Turn(21.8f, 0);
         Gun("a");
         Run(0.25f);
         Gun("a");
@@ -47,7 +47,7 @@ public class WowTests : JJTest
         var burst = GameObject.Find("Box4");
         var piece = burst.transform.Find("piece0");
         float y = piece.position.y;
-        Aim(0, -21.8f);
+        Turn(-21.8f, 0);
         Run(0.25f);
         Gun("a");
         Run(1.5f);
@@ -56,7 +56,7 @@ public class WowTests : JJTest
         Run(0.6f);
         Assert.True(burst == null);
 
-        Aim(0, -16.7f);
+        Turn(-16.7f, 0);
         Gun("a");
         Assert.Null(GameObject.Find("Bucket"));
         Assert.Contains("audio12", Engine.Sounds);
@@ -88,7 +88,7 @@ public class WowTests : JJTest
     public void EmptyRifleClicksAndReloadRefillsIt()
     {
         Play("Wow");
-        Aim(-30, 0);    // at the sky
+        Turn(0, 30);    // at the sky
         for (int i = 0; i < 100 && Rifle.CurrBullet > 0; i++)
         {
             Gun("a");

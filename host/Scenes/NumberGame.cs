@@ -11,6 +11,7 @@ public static partial class Scenes
     static void NumberGame()
     {
         var cam = Kit.MainCamera(Vector3.zero);
+        Kit.Add<GyroController>(cam.gameObject);
         Kit.Box(Kit.Obj("Aim", cam.transform, null, "Player", "Ignore Raycast"), new Vector3(0.2f, 0.2f, 4), true, new Vector3(0, 0, 9));
 
         var canvas = Kit.Obj("Canvas");

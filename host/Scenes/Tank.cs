@@ -1,8 +1,9 @@
 using UnityEngine;
 
-// Tank (坦克): the player's tank (ArGameZombie, TankMoveController) at (0,1.5,0) facing +z on the ground, the camera rig on it,
-// three spawn points ahead (each a PositionManager with two points nearer the player; the middle one and its points are
-// within a tank's attack range of the player) and the enemy tanks tank1..5 (4, 5 laser).
+// Tank (坦克): the player's tank (ArGameZombie, TankMoveController) at (0,1.5,0) facing +z on the ground, the camera rig on it
+// (the camera turns with the phone and carries the cannon's aim), three spawn points ahead (each a PositionManager with two
+// points nearer the player; the middle one and its points are within a tank's attack range of the player) and the enemy
+// tanks tank1..5 (4, 5 laser).
 public static partial class Scenes
 {
     static void Tank()
@@ -36,6 +37,7 @@ public static partial class Scenes
         var t = player.transform;
         Kit.Box(player, new Vector3(4, 3, 6));
         var cam = Kit.MainCamera(Vector3.zero, Kit.Obj("CameraRig", t, new Vector3(0, 0.5f, 0)).transform);
+        Kit.Add<GyroController>(cam.gameObject);
         Kit.Add<ZombieAimHit>(cam.gameObject, a => { a.CrossPoint = Kit.Obj("CrossPoint", cam.transform, new Vector3(0, 0, 11)).transform; a.myUIPoint = uiPoint; });
         // the laser beam: from the muzzle to the hit point (GameObject11 when nothing is hit)
         Kit.Add<LineRenderer>(player);
@@ -55,9 +57,10 @@ public static partial class Scenes
         {
             a.PlayerHp = 5000;
             a.CreatZombiePosition = spawns;
-            a.Fireposition = Kit.Obj("Fireposition", t, new Vector3(0, 0.5f, 3.5f)).transform;
-            a.Shootpos = Kit.Obj("Shootpos", t, new Vector3(0, -1.5f, 60)).transform;   // the shell comes down 60 ahead
-            a.BulletAim = Kit.Obj("BulletAim", t, new Vector3(0, -1.5f, 1000)).transform;
+            // the cannon fires where the phone points: the shell comes down 60 ahead of the camera
+            a.Fireposition = Kit.Obj("Fireposition", cam.transform, new Vector3(0, 0, 3.5f)).transform;
+            a.Shootpos = Kit.Obj("Shootpos", cam.transform, new Vector3(0, -2, 60)).transform;
+            a.BulletAim = Kit.Obj("BulletAim", cam.transform, new Vector3(0, -2, 1000)).transform;
             a.HurtPic = hurt;
             a.TankAttackSmoke = Kit.Add<ParticleSystem>(Kit.Obj("TankAttackSmoke", a.Fireposition));
             a.TankAttackAnim = Kit.Add<Animator>(turret);

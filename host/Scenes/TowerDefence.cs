@@ -23,6 +23,7 @@ public static partial class Scenes
             Kit.Prefab(g, PrefabType.Effect, n, go => { });
 
         var cam = Kit.MainCamera(new Vector3(0, 1.5f, -3));
+        Kit.Add<GyroController>(cam.gameObject);
         var fire = Kit.GunFire(cam.transform, new Vector3(0.3f, -0.3f, 0.5f));
         var ui = Kit.UICamera(new Vector3(0, 1000, 0));
 

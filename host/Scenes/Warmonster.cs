@@ -16,14 +16,15 @@ public static partial class Scenes
     }
 
     // The player who walks from region to region (Warmonster, Zombie, Jurassic): a NavMeshAgent "Player" holding "mine"
-    // (the target monsters go for) and the main camera with the crosshair (ReciveBluetooth's obj/obj1), and the NGUI
-    // camera with the hit overlays; returns the camera, the NGUI camera and its HurtPic.
+    // (the target monsters go for) and the main camera (turned by the phone) with the crosshair (ReciveBluetooth's
+    // obj/obj1), and the NGUI camera with the hit overlays; returns the camera, the NGUI camera and its HurtPic.
     static (Camera, Camera, GameObject) WalkingPlayer(ReciveBluetooth rb)
     {
         var player = Kit.Obj("Player");
         Kit.Add<NavMeshAgent>(player, a => a.speed = 20);
         Kit.Box(Kit.Obj("mine", player.transform, null, "target"), new Vector3(6, 6, 6));
         var cam = Kit.MainCamera(Vector3.zero, player.transform);
+        Kit.Add<GyroController>(cam.gameObject);
         rb.obj = Kit.Obj("CrossPoint", cam.transform, new Vector3(0, 0, 11)).transform;
         rb.obj1 = Kit.Obj("CrossPoint1", cam.transform, new Vector3(0, 0, 11)).transform;
         var ui = Kit.UICamera(new Vector3(0, 0, -100));
