@@ -291,14 +291,6 @@ public class DefensiveTowerGameManager : MonoBehaviour
                 _monsterDegree = 0;
             }
 
-
-            if (_monsterDegree == 20 && MonsterClone.Count <= 0)
-            {
-                UISceneCommonView.Instance.LevelOverView_Show(true, score);
-
-                IsOver = true;
-            }
-
         }
 
     }
@@ -442,6 +434,13 @@ public class DefensiveTowerGameManager : MonoBehaviour
 
             if (WaveAdd == true)
             {
+                if (WaveNum > 20)
+                {
+                    UISceneCommonView.Instance.LevelOverView_Show(true, score);
+
+                    IsOver = true;
+                    return;
+                }
                 CheckPoint.text = "第  " + Number[WaveNum] + "  波";
 
                 InterludeDelay += Time.deltaTime;

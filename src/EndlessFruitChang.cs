@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// 水果作战的子弹：装弹、必杀状态，以及三个换水果按钮
+/// 水果作战的子弹：装弹、必杀状态，以及三个技能按钮（按钮1：冻结）
 /// </summary>
 public class EndlessFruitChang : MonoBehaviour
 {
@@ -31,5 +31,13 @@ public class EndlessFruitChang : MonoBehaviour
     public void Loaded()
     {
         Bullet = MaxBullet;
+    }
+
+    /// <summary>
+    /// 冻结：开启冰冻遮罩和必杀（按钮1）
+    /// </summary>
+    public void Dongjie()
+    {
+        EndlessDongjie.us.isDongjie = true;
     }
 }

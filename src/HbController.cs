@@ -363,7 +363,7 @@ public class HbController : MonoBehaviour
 
     public void ChangeGun()
     {
-        // Does nothing while the switch cooldown is running. Both guns set demage to 20.
+        // Does nothing while the switch cooldown is running. The big gun deals 20, the small gun 10.
         if (UISceneCommonView.Instance.SwitchGunSkill_BeginCD())
         {
             if (gun_type == GUN_TYPE.smallgun)
@@ -379,7 +379,7 @@ public class HbController : MonoBehaviour
                 attackTimer = 0;
                 MsZXController.zxController.ChangeGun(0);
                 gun_type = GUN_TYPE.smallgun;
-                demage = 20;
+                demage = 10;
             }
             UpdateAmmo();
         }

@@ -121,8 +121,9 @@ public class JJEnemyController : MonoBehaviour {
 
 		UISceneCommonView.Instance.Radar_RemoveEnemy (transform);
 
-		// Cleared so OnDestroy skips EnemyWillDestory.
+		// Cleared so OnDestroy skips EnemyWillDestory; death stops Update until Destroy takes effect.
 		player = null;
+		death = true;
 		Destroy (gameObject);
 	}
 

@@ -279,10 +279,7 @@ public class ReciveBluetooth : MonoBehaviour
             }
             else if (gameType == GAMETYPE.狙击)
             {
-                if (PlayerController.m_PlayerController.gun_type == PlayerController.GUN_TYPE.smallgun)
-                {
-                    PlayerController.m_PlayerController.ShootOpen();
-                }
+                PlayerController.m_PlayerController.ShootOpen();
             }
             else if (gameType == GAMETYPE.鱼)
             {

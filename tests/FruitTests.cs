@@ -85,6 +85,7 @@ public class FruitTests : GameTest
         int count = Fruits().Length;
         Assert.True(GameObject.Find("BG").activeSelf);
         Assert.False(EndlessFruitChang.us.btn1.enabled || EndlessFruitChang.us.btn2.enabled || EndlessFruitChang.us.btn3.enabled);
+        Assert.False(Engine.Tap("btn1"));
         Assert.True(Ui.isOver);
         Assert.Contains("[ui] OverText: 本局坚持: 0:14", Engine.Lines);
         Assert.Contains("[ui] IntegralTxt: 获得积分:  10", Engine.Lines);
@@ -106,7 +107,7 @@ public class FruitTests : GameTest
     {
         Load("Fruit");
         var ice = EndlessDongjie.us;
-        ice.isDongjie = true;
+        Assert.True(Engine.Tap("btn1"));   // the freeze skill
         Run(0.9f);
         Assert.Equal(0, ice.AA.color.a);
         Run(0.2f);

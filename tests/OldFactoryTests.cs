@@ -134,6 +134,10 @@ public class OldFactoryTests : GameTest
         Gun("j");
         Run(4);
         Assert.Equal(HbController.GUN_TYPE.smallgun, H.gun_type);
+        int hits = HudNumbers.Length;
+        Gun("a");
+        Gun("j");
+        Assert.InRange(HudNumbers.Skip(hits).Single(), 70, 130);   // the small gun's own damage again
         Gun("c");   // the switch back restarted the cool-down
         Assert.Equal(HbController.GUN_TYPE.smallgun, H.gun_type);
     }

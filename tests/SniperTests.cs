@@ -119,6 +119,23 @@ public class SniperTests : JJTest
         Assert.Equal(PlayerController.GUN_TYPE.smallgun, P.gun_type);
     }
 
+    // b reloads the launcher in hand once its grenades are spent
+    [Fact]
+    public void ReloadRefillsTheEmptiedGrenadeLauncher()
+    {
+        Play("Sniper");
+        Gun("c");
+        Run(2.1f);
+        var launcher = P.mainCamera.GetComponentInChildren<GunGrenadeLuncher>();
+        for (int i = 0; i < 5; i++) { Gun("a"); Run(1); }
+        Assert.Equal(0, launcher.CurrBullet);
+        Gun("b");
+        Run(1.6f);
+        Assert.Equal(5, launcher.CurrBullet);
+        Gun("a");
+        Assert.Equal(4, launcher.CurrBullet);
+    }
+
     [Fact]
     public void KillsScoreMoveThePlayerOnAndWin()
     {

@@ -69,6 +69,19 @@ public class TowerDefenceTests : GameTest
         Assert.Equal(11, Wave.Last()._monsterAttack);
     }
 
+    // clearing the 20th wave wins: the win panel, the game over, no 21st wave
+    [Fact]
+    public void ClearingTheTwentiethWaveWins()
+    {
+        Start();
+        M.WaveNum = 20;
+        foreach (var m in Wave) { Shoot(m); Engine.Step(Dt); }
+        Run(4);
+        Assert.True(M.IsOver && Has("[ui] LevelOverTitle: 胜利"));
+        Assert.DoesNotContain(Engine.Lines, l => l.StartsWith("Exception"));
+        Assert.Empty(M.MonsterClone);
+    }
+
     [Fact]
     public void FireHitsTheMonsterAimedAtAndReloadRefillsTheGun()
     {

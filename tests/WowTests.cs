@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -69,7 +70,16 @@ public class WowTests : JJTest
         Play("Wow");
         Kill(15);
         Assert.Contains("[ui] KilledCount: 15/60", Engine.Lines);
-        for (int i = 0; i < 150 && SniperMove.Instance._Length == 0; i++) Engine.Step(Dt);
+        for (int i = 0; i < 150 && SniperMove.Instance._Length == 0; i++)
+        {
+            // each enemy stands at its point, still to turn to the player, when the move sends it off
+            foreach (var e in P.currentMonsterList.Where(e => !e.death))
+            {
+                e.transform.position = e.pos.transform.Find("dP").position;
+                e.transform.rotation = Quaternion.LookRotation(e.transform.position - P.transform.position);
+            }
+            Engine.Step(Dt);
+        }
         // battlefield: the leg counts and the next positions fill as it starts
         Assert.Equal(1, SniperMove.Instance._Length);
         Assert.All(P.currentMonsterList, e => Assert.StartsWith("posB", e.pos.name));

@@ -35,6 +35,7 @@ public static partial class Scenes
             c.btn1 = Kit.Add<Button>(Kit.Obj("btn1", canvas));
             c.btn2 = Kit.Add<Button>(Kit.Obj("btn2", canvas));
             c.btn3 = Kit.Add<Button>(Kit.Obj("btn3", canvas));
+            c.btn1.onClick.AddListener(c.Dongjie);   // the freeze skill
         });
         Kit.Add<EndlessFruitCreat>(Kit.Obj("EndlessFruitCreat", canvas, new Vector3(0, 300, 0)));
 
