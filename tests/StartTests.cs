@@ -6,7 +6,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-// issue 3: the start (init -> loadGame -> the app -> a game and back) and ARManager's boot screen
+// issue 3: the start (init -> loadGame -> the app -> a game; the way back: NumberGameTests) and ARManager's boot screen
 public class StartTests : GameTest
 {
     readonly string dir = Path.Combine(Path.GetTempPath(), "arguns-test-" + Guid.NewGuid().ToString("N")) + Path.DirectorySeparatorChar;
@@ -65,32 +65,6 @@ public class StartTests : GameTest
         Assert.Equal("bundle7", seen);
         Assert.Equal("NumberGame", Engine.ActiveScene);
         Assert.DoesNotContain(Engine.Lines, l => l.StartsWith("跳转场景不存在"));
-    }
-
-    [Fact]
-    public void Leave_TheAppAnswersExit_AndTheLauncherExitsUnity()
-    {
-        StartWithGame();
-        Run(2);
-        ReciveBluetooth.Instance.SaveGame();
-        SceneManager.LoadScene(1);
-        Run(2);
-        Assert.Equal("loadGame", Engine.ActiveScene);
-        Assert.Equal(new[] { "unitySetEnterOrExit", "unityGetEnterOrExit", "exitUnity" }, Calls.Skip(3));
-        Assert.True(App.Exited);
-    }
-
-    [Fact]
-    public void Replay_EntersTheGameAgainAtOnce()
-    {
-        StartWithGame();
-        Run(2);
-        GlobalInit.Instance.NeedRelodScene = GlobalInit.Instance.CurrGameScene;
-        SceneManager.LoadScene(1);
-        Run(0.5f);
-        Assert.Equal("NumberGame", Engine.ActiveScene);
-        Assert.Equal(GameType.None, GlobalInit.Instance.NeedRelodScene);
-        Assert.Equal(new[] { "unityGetPath" }, Calls.Skip(3));
     }
 
     [Fact]

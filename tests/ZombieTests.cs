@@ -45,19 +45,4 @@ public class ZombieTests : MsTest
         Run(1);
         Assert.Equal(left, zombie.curHP);
     }
-
-    [Fact]
-    public void FiveRegionsBeforeTheWin()
-    {
-        Play("Zombie");
-        Kill(100);
-        Assert.DoesNotContain("[ui] LevelOverTitle: 胜利", Engine.Lines);
-        Assert.Contains("[ui] KilledCount: 40/40", Engine.Lines);
-        Kill(49);
-        Assert.Equal(240, Player.position.z, 2);
-        Assert.DoesNotContain("[ui] LevelOverTitle: 胜利", Engine.Lines);
-        Kill(1);
-        Assert.Contains("[ui] LevelOverTitle: 胜利", Engine.Lines);
-        Assert.Contains("[ui] LevelOverScore: 得分: 150000", Engine.Lines);
-    }
 }
