@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Shared by SniperTests and WowTests: the player, the enemy ahead, aiming and killing.
+// Shared by SniperTests and WowTests: the player, the enemy ahead and killing (aiming: GameTest.Turn).
 public abstract class JJTest : GameTest
 {
     protected static PlayerController P => PlayerController.m_PlayerController;
@@ -109,7 +109,7 @@ public class SniperTests : JJTest
         Run(1);
         Assert.Contains("audio8", Engine.Sounds);
         Assert.True(e.blood <= 300 - 490);
-        Turn(0, -3); // the ground 19 ahead: the last step must not pass the point
+        Turn(0, -3);    // the ground 19 ahead: the last step must not pass the point
         Gun("a");
         Run(1);
         Assert.Equal(2, Engine.Sounds.FindAll(s => s == "audio8").Count);
