@@ -61,6 +61,7 @@ public class ARManager : MonoBehaviour
         PlayerPrefs.SetInt("gunID", 1);
         yield return new WaitForSeconds(3f);
         uplevel_ui1.SetActive(false);
+        loadUI.SetActive(true);
 
         StartCoroutine(loading());
     }

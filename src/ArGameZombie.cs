@@ -453,6 +453,7 @@ public class ArGameZombie : MonoBehaviour
             else
             {
                 attackTimer = 0f;
+                ChangeGunCDTimer = 0f;
                 MsZXController.zxController.ChangeGun(0);
                 gun_type = GUN_TYPE.smallgun;
             }

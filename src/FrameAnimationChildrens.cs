@@ -24,7 +24,7 @@ public class FrameAnimationChildrens : MonoBehaviour
     private bool playing;
     public bool Playing
     {
-        get { return playing; }
+        get { return isAllowPlay; }
     }
     public int CurrTextureIndex
     {

@@ -55,6 +55,11 @@ public class GunFlamethrower : GunBase
 
     public override bool Shoot()
     {
+        if (IsBusy)
+        {
+            return false;
+        }
+
         m_EndShootTime = Time.time + m_ShootDurationTime;
 
         if (m_IsShooting)

@@ -68,11 +68,6 @@ public class GunGrenadeLuncher : GunBase
             return false;
         }
 
-        m_ShootEndTime = Time.time + 0.46f;
-        m_IsShooting = true;
-        m_Animator.SetBool("IsShoot", true);
-        m_ShootEff.SetActive(true);
-
         if (!IsInfiniteBullet)
         {
             if (CurrBullet <= 0)
@@ -83,6 +78,11 @@ public class GunGrenadeLuncher : GunBase
 
             CurrBullet--;
         }
+
+        m_ShootEndTime = Time.time + 0.46f;
+        m_IsShooting = true;
+        m_Animator.SetBool("IsShoot", true);
+        m_ShootEff.SetActive(true);
         UISceneCommonView.Instance.BulletCount_Update((float)CurrBullet / MaxBullet);
         AudioPlayController.audioManager.PlayAudio(4);
 

@@ -377,6 +377,7 @@ public class HbController : MonoBehaviour
             else
             {
                 attackTimer = 0;
+                ChangeGunCDTimer = 0;
                 MsZXController.zxController.ChangeGun(0);
                 gun_type = GUN_TYPE.smallgun;
                 demage = 10;

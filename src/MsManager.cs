@@ -276,6 +276,7 @@ public class MsManager : MonoBehaviour
         }
         else {
             attackTimer = 0;
+            ChangeGunCDTimer = 0;
             MsZXController.zxController.ChangeGun(0);
             gun_type = GUN_TYPE.smallgun;
             m_Guns[m_CurrGunIndex].TakeOff(() => {

@@ -14,7 +14,6 @@ public abstract class MsPlayerHitpoint : MonoBehaviour
     {
         if (other.CompareTag("npc")) {
             var monster = other.GetComponent<MsMonster>();
-            monster.Hitby((int)(demage * UnityEngine.Random.Range(0.7f, 1.3f)));
 
             int monsterID = monster.gameObject.GetInstanceID();
 
@@ -30,6 +29,7 @@ public abstract class MsPlayerHitpoint : MonoBehaviour
             var fireObj = SingletonMono<TF_ObjectPoolMgr>.Instance.Spawn(FireEffectPrefab, monster.transform.position, Quaternion.identity, null);
             fireObj.GetComponent<MonsterFire>().Init(monster.transform);
             m_MonsterFireDic[monsterID] = fireObj;
+            monster.Hitby((int)(demage * UnityEngine.Random.Range(0.7f, 1.3f)));
 
             
         }

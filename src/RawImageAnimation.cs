@@ -18,7 +18,7 @@ public class RawImageAnimation : MonoBehaviour
 
     private RawImage rawImage;
     private int currTextureIndex;
-    public bool Playing { get { return playing; } }
+    public bool Playing { get { return isAllowPlay; } }
     public int CurrTextureIndex { get { return currTextureIndex; } }
     /// <summary>
     /// 当前纹理的更换时间

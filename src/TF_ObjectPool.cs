@@ -67,7 +67,8 @@ public class TF_ObjectPool {
     {
         foreach (var obj in objectList)
         {
-            UnSpawn(obj);
+            if (obj != null)
+                UnSpawn(obj);
         }
     }
 

@@ -22,7 +22,7 @@ public class TK_WavesView : MonoBehaviour
         RawImageAnimation currAnimation = rawImageAnimations[0];
         for(int i = 0; i < rawImageAnimations.Length; i++)
         {
-            if (rawImageAnimations[i].Playing)
+            if (!rawImageAnimations[i].Playing)
                 return rawImageAnimations[i];
             else
             {

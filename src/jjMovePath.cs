@@ -18,7 +18,7 @@ public class jjMovePath : MonoBehaviour {
             posList.Add(pos[i].position);
         }
         args.Add("speed", 10f);
-        args.Add("path", posList);
+        args.Add("path", posList.ToArray());
         args.Add("movetopath", true);
         args.Add("loopType", iTween.LoopType.none);
         iTween.MoveTo(this.gameObject, args);

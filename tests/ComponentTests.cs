@@ -59,6 +59,7 @@ public class ComponentTests
         Assert.True(quad.enabled);                 // looping: goes on
         Steps(3);
         Assert.Same(tex[0], quad.material.mainTexture);
+        Assert.True(frames.GetComponent<FrameAnimationChildrens>().Playing);
         raw.GetComponent<RawImageAnimation>().Play();
         Assert.True(img.enabled);
         Steps(3);
@@ -66,7 +67,7 @@ public class ComponentTests
         raw.GetComponent<RawImageAnimation>().Stop();
         frames.GetComponent<FrameAnimationChildrens>().Stop();
         Steps(6);
-        Assert.False(img.enabled || quad.enabled);
+        Assert.False(img.enabled || quad.enabled || frames.GetComponent<FrameAnimationChildrens>().Playing);
         Assert.Same(tex[0], img.texture);
     }
 

@@ -140,6 +140,15 @@ public class OldFactoryTests : GameTest
         Assert.InRange(HudNumbers.Skip(hits).Single(), 70, 130);   // the small gun's own damage again
         Gun("c");   // the switch back restarted the cool-down
         Assert.Equal(HbController.GUN_TYPE.smallgun, H.gun_type);
+        Run(8);
+        Gun("c");
+        Run(8.5f);
+        Gun("c");   // switched back by hand before the big gun's time was up
+        Run(8.1f);
+        Gun("c");
+        Gun("a");
+        Run(2);
+        Assert.True(H.fireHitpoint.activeSelf);   // the big gun's time starts anew: it still burns
     }
 
     [Fact]

@@ -44,5 +44,10 @@ public class ZombieTests : MsTest
         int left = zombie.curHP;
         Run(1);
         Assert.Equal(left, zombie.curHP);
+        Run(3.6f);
+        Gun("c");       // the switch back: the trigger held through it does not light the flame
+        Engine.SendMessage("ReciveBluetooth", "eee", "a");
+        Assert.True(flame.IsBusy);
+        Assert.False(flame.transform.Find("ShootEff").gameObject.activeSelf);
     }
 }
