@@ -79,6 +79,7 @@ public class DefensiveTowerGameManager : MonoBehaviour
     private string[] MonsterEffNames;
 
     private Coroutine m_ShootLineCor = null;
+    private Coroutine m_CloseChuiCor = null;
     public AudioClip[] _audioList;
     public AudioSource _audio;
 
@@ -91,6 +92,7 @@ public class DefensiveTowerGameManager : MonoBehaviour
 
     public Image BossHp;
     private float Bosshp;
+    private Moveing m_Boss;
 
     public Camera _cam;
     public Text CurBulletnum;
@@ -274,13 +276,15 @@ public class DefensiveTowerGameManager : MonoBehaviour
             {
 
                 int _vaule = Random.Range(0, BossPostion.Length);
-                GameObject boss = Instantiate(BossMonster[Random.Range(0, BossMonster.Length)], BossPostion[Random.Range(0, BossPostion.Length)].position, Quaternion.identity);
-                GameObject MonsterAttack_eff = Instantiate(MonsterEff[1], MonsterCreat[_vaule].position, Quaternion.identity);
+                GameObject boss = Instantiate(BossMonster[Random.Range(0, BossMonster.Length)], BossPostion[_vaule].position, Quaternion.identity);
+                MonsterClone.Add(boss);
+                GameObject MonsterAttack_eff = Instantiate(MonsterEff[1], BossPostion[_vaule].position, Quaternion.identity);
                 MonsterAttack_eff.transform.SetParent(boss.transform);
 
                 BossHp.fillAmount = boss.GetComponent<Moveing>().MonsterHP;
                 boss.GetComponent<Moveing>().SetmonsterAttack(_monsterDegree * 10);
                 boss.GetComponent<Moveing>().SetMonsterHP(300 + _monsterDegree * 200);
+                m_Boss = boss.GetComponent<Moveing>();
 
                 Object.Destroy(MonsterAttack_eff, 2);
             }
@@ -397,6 +401,7 @@ public class DefensiveTowerGameManager : MonoBehaviour
         if (Input.GetMouseButtonDown(0))
             Shoot();
 
+        Bosshp = m_Boss != null ? m_Boss.MonsterHP : 0;
         BossHp.fillAmount = Bosshp / 1000;
         TowerHp.fillAmount = HeadTowerHp / 1000;
 
@@ -496,7 +501,7 @@ public class DefensiveTowerGameManager : MonoBehaviour
 
     public void BowTower()
     {
-        GameObject eff = Instantiate(MonsterEff[3], ShowArrowTower.transform.position, Quaternion.identity);
+        GameObject eff = Instantiate(MonsterEff[0], ShowArrowTower.transform.position, Quaternion.identity);
         IsBowOpen = true;
         ShowArrowTower.SetActive(true);
         Destroy(eff, 2);
@@ -552,7 +557,9 @@ public class DefensiveTowerGameManager : MonoBehaviour
         try
         {
             Chuizi.SetActive(true);
-            StartCoroutine(CloseChui());
+            if (m_CloseChuiCor != null)
+                StopCoroutine(m_CloseChuiCor);
+            m_CloseChuiCor = StartCoroutine(CloseChui());
 
             //锤子的音效
             StartCoroutine(ArroundMusic());
@@ -572,7 +579,6 @@ public class DefensiveTowerGameManager : MonoBehaviour
         try
         {
             Chuizi.SetActive(false);
-            StartCoroutine(CloseChui());
         }
         catch (System.Exception)
         {

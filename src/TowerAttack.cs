@@ -79,7 +79,7 @@ public class TowerAttack : MonoBehaviour
     {
         if (other.gameObject.tag == "Monster" && Monster.Count > 0)
         {
-            Monster.Remove(Monster[0]);
+            Monster.Remove(other.gameObject);
             IsAttack = false;
         }
     }
@@ -89,14 +89,14 @@ public class TowerAttack : MonoBehaviour
         switch (TowerID)
         {
             case 1:
-                if (DefensiveTowerGameManager.us.IsBowOpen && Monster.Count > 0)
+                if (DefensiveTowerGameManager.us.IsBowOpen && Monster.Count > 0 && Monster[0] != null)
                 {
                     GameObject bullet = Instantiate(Bullet, Fire.position, transform.rotation);
                     bullet.GetComponent<Bullet>().SetTarget(Monster[0].transform);
                 }
                 break;
             case 2:
-                if (DefensiveTowerGameManager.us.IsElectricOpen && Monster.Count > 0)
+                if (DefensiveTowerGameManager.us.IsElectricOpen && Monster.Count > 0 && Monster[0] != null)
                 {
                     DefensiveTowerGameManager.us._audio.PlayOneShot(DefensiveTowerGameManager.us._audioList[6]);
                     print("dasdadas");

@@ -60,12 +60,14 @@ public class TowerDefenceTests : GameTest
         Assert.True(Has("[ui] CheckPoint: 第  二  波"));
         Until(() => M.MonsterClone.Count > 0, 8);
         Assert.True(Has("[ui] CurWave: 2") && Has("[ui] KilledCount: 2/20"));
-        Assert.Equal(500, Object.FindObjectsOfType<Moveing>().Single(m => m.id == 4).MonsterHP);   // the boss
+        Assert.Equal(500, Wave.Single(m => m.id == 4).MonsterHP);   // the boss, one of the wave
+        Engine.Step(Dt);
+        Assert.True(Has("[ui] BossHp: 0.50"));
         Run(6.5f);
-        Assert.Equal(2, M.MonsterClone.Count);
+        Assert.Equal(3, M.MonsterClone.Count);
         Run(0.6f);
-        Assert.Equal(4, M.MonsterClone.Count);
-        Assert.Equal(new[] { 30f, 30f, 40f, 40f }, Wave.Select(m => m.MonsterHP));
+        Assert.Equal(5, M.MonsterClone.Count);
+        Assert.Equal(new[] { 30f, 30f, 500f, 40f, 40f }, Wave.Select(m => m.MonsterHP));
         Assert.Equal(11, Wave.Last()._monsterAttack);
     }
 
@@ -132,6 +134,9 @@ public class TowerDefenceTests : GameTest
         Start();
         Run(20.1f - Time.time);
         var target = Tower(3).Monster[0].GetComponent<Moveing>();
+        Tower(3).Monster[1].GetComponent<UnityEngine.AI.NavMeshAgent>().speed = 8;   // a faster one leaves the range first
+        Run(1.5f);
+        Assert.Equal(new[] { target.gameObject }, Tower(3).Monster);
         Gun("c");
         Until(() => Alive("FireSputtering(Clone)"), 1.5f);
         Assert.InRange(30 - target.MonsterHP, 21, 39);
@@ -182,18 +187,29 @@ public class TowerDefenceTests : GameTest
     {
         Start();
         M.HeadTowerHp = 500;
-        Run(20.1f - Time.time);
+        Run(27.1f - Time.time);
         Roll(true);
         Gun("c");
         Assert.True(M.HeadTowerHp == 600 && M.Chuizi.activeSelf && Has("[ui] HPBar: 0.60"));
         Run(3);
         Assert.InRange(Count("td16"), 6, 7);   // the hammer knocks every 0.5 s
-        Run(2.1f);
+        Roll(true);
+        Gun("e");
+        Assert.Equal(700, M.HeadTowerHp);
+        Run(4.5f);
+        Assert.True(M.Chuizi.activeSelf);   // shown 5 s from the last repair
+        Run(0.6f);
         Assert.False(M.Chuizi.activeSelf);
-        Run(30.1f - Time.time);
+        Run(47.2f - Time.time);
+        Roll(true);
+        Gun("c");
+        Run(4.5f);
+        Assert.True(M.Chuizi.activeSelf);   // nothing left of the earlier repairs hides it
+        Run(60.3f - Time.time);
         Roll(false);
+        float hp = M.HeadTowerHp;
         Engine.SendMessage("ReciveBluetooth", "eee", "e");
-        Assert.True(M.IsElectricOpen && M.HeadTowerHp == 600);
+        Assert.True(M.IsElectricOpen && M.HeadTowerHp == hp);
     }
 
     [Fact]

@@ -79,7 +79,7 @@ public static partial class Scenes
             {
                 a.TowerID = id;
                 a.shuijing = shuijin;
-                a.Fire = Kit.Obj("Fire", t.transform, new Vector3(-6, 5, 0)).transform;
+                a.Fire = Kit.Obj("Fire", t.transform, new Vector3(0, 8, 0)).transform;   // the top, above the monsters on the path
                 if (id == 2) Kit.Add<UVChangLightning>(a.Electric = Kit.Obj("Electric", a.Fire));   // with its LineRenderer
                 else a.Bullet = Engine.Prefab(id == 1 ? "Arrow" : "FireBall", b => TowerBullet(b, id, 30, id == 1 ? 20 : 30));
             });
