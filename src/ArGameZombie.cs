@@ -263,7 +263,7 @@ public class ArGameZombie : MonoBehaviour
         // product's y picks which way the indicator image turns.
         Vector3 vec1 = obj.position - transform.position;
         float y1 = Vector3.Angle(transform.forward, vec1);
-        float x = Vector3.Cross(transform.forward, obj.position).y;
+        float x = Vector3.Cross(transform.forward, vec1).y;
         if (x <= 0)
         {
             print(y1);

@@ -142,7 +142,7 @@ public class JUR_PlayerCtrl : MonoBehaviour {
 			return ;
 		Vector3 dir = abc.position - this.transform.position;
 		float angle = Vector3.Angle(this.transform.forward,dir);
-		float jj = Vector3.Cross(this.transform.forward,abc.position).y;
+		float jj = Vector3.Cross(this.transform.forward,dir).y;
 		if(jj<= 0)
 		{
 			print(angle);

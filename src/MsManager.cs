@@ -151,7 +151,7 @@ public class MsManager : MonoBehaviour
         }
         Vector3 toObj = obj.position - transform.position;
         float angle1 = Vector3.Angle(transform.forward, toObj);
-        float value = Vector3.Cross(transform.forward, obj.position).y;
+        float value = Vector3.Cross(transform.forward, toObj).y;
 
         if (value <= 0) {
             print(angle1);

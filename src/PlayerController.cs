@@ -392,7 +392,7 @@ public class PlayerController : MonoBehaviour
     private void GenerateEnemy()
     {
         GameObject pos = GetFirstPOS();
-        if (pos!=null && targetCreatMonsterNum_cur <= targetCreatMonsterNum_max)
+        if (pos!=null && targetCreatMonsterNum_cur < targetCreatMonsterNum_max)
         {
             pos.name = pos.name + "*";
 
@@ -800,7 +800,7 @@ public class PlayerController : MonoBehaviour
         Vector3 TargetDir = obj.position - this.transform.position;
         //计算两个向量的角度  
         float fAngle = Vector3.Angle(transform.forward, TargetDir);
-        float jiaodu1 = Vector3.Cross(transform.forward, obj.position).y;
+        float jiaodu1 = Vector3.Cross(transform.forward, TargetDir).y;
 
         if (jiaodu1 <= 0)
         {

@@ -145,7 +145,7 @@ public class PlayerCtrl : MonoBehaviour
         {
             Vector3 uVector = abc.position - transform.position;
             float angle = Vector3.Angle(transform.forward, uVector);
-            float jiankonag = Vector3.Cross(transform.forward, abc.position).y;
+            float jiankonag = Vector3.Cross(transform.forward, uVector).y;
             if (jiankonag <= 0f)
             {
                 print(angle );

@@ -148,6 +148,7 @@ public class ZombieMove:MonoBehaviour {
 	{
 		if(other.gameObject.CompareTag("MainCamera")){
 			CancelInvoke();
+			InvokeRepeating("MoveTarget",5,5);
 			ZombieStop = false;
 		}
 	}

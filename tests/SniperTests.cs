@@ -42,8 +42,8 @@ public class SniperTests : JJTest
         Assert.Contains("[ui] jump: 敌方士兵已进入战场", Engine.Lines);
         Assert.Empty(P.currentMonsterList);
         Run(2);
-        // five free positions, but at most targetCreatMonsterNum_max + 1 enemies
-        Assert.Equal(4, P.currentMonsterList.Count);
+        // five free positions, but at most targetCreatMonsterNum_max enemies
+        Assert.Equal(3, P.currentMonsterList.Count);
         Assert.All(P.currentMonsterList, e => Assert.EndsWith("*", e.pos.name));
         var e0 = Ahead;
         Run(1.5f);
