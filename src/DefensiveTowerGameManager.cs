@@ -277,7 +277,6 @@ public class DefensiveTowerGameManager : MonoBehaviour
 
                 int _vaule = Random.Range(0, BossPostion.Length);
                 GameObject boss = Instantiate(BossMonster[Random.Range(0, BossMonster.Length)], BossPostion[_vaule].position, Quaternion.identity);
-                MonsterClone.Add(boss);
                 GameObject MonsterAttack_eff = Instantiate(MonsterEff[1], BossPostion[_vaule].position, Quaternion.identity);
                 MonsterAttack_eff.transform.SetParent(boss.transform);
 

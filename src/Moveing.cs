@@ -138,8 +138,7 @@ public class Moveing : MonoBehaviour
         {
             MonsterHP = 0;
             DefensiveTowerGameManager.us.RemoveTargetFormTaList(this.gameObject);
-            DefensiveTowerGameManager.us.MonsterClone.Remove(this.gameObject);
-            if (DefensiveTowerGameManager.us.MonsterClone.Count <= 0)
+            if (DefensiveTowerGameManager.us.MonsterClone.Remove(this.gameObject) && DefensiveTowerGameManager.us.MonsterClone.Count <= 0)
             {
                 DefensiveTowerGameManager.us.WaveNum++;
                 DefensiveTowerGameManager.us.WaveAdd = true;

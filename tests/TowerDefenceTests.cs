@@ -60,15 +60,25 @@ public class TowerDefenceTests : GameTest
         Assert.True(Has("[ui] CheckPoint: 第  二  波"));
         Until(() => M.MonsterClone.Count > 0, 8);
         Assert.True(Has("[ui] CurWave: 2") && Has("[ui] KilledCount: 2/20"));
-        Assert.Equal(500, Wave.Single(m => m.id == 4).MonsterHP);   // the boss, one of the wave
+        var boss = Object.FindObjectsOfType<Moveing>().Single(m => m.id == 4);
+        Assert.True(boss.MonsterHP == 500 && !M.MonsterClone.Contains(boss.gameObject));   // the boss, outside the wave's list
         Engine.Step(Dt);
         Assert.True(Has("[ui] BossHp: 0.50"));
         Run(6.5f);
-        Assert.Equal(3, M.MonsterClone.Count);
+        Assert.Equal(2, M.MonsterClone.Count);
         Run(0.6f);
-        Assert.Equal(5, M.MonsterClone.Count);
-        Assert.Equal(new[] { 30f, 30f, 500f, 40f, 40f }, Wave.Select(m => m.MonsterHP));
+        Assert.Equal(4, M.MonsterClone.Count);
+        Assert.Equal(new[] { 30f, 30f, 40f, 40f }, Wave.Select(m => m.MonsterHP));
         Assert.Equal(11, Wave.Last()._monsterAttack);
+
+        // the wave cleared with the boss still up, then the boss killed between waves: no wave skipped
+        foreach (var m in Wave) { Shoot(m); Engine.Step(Dt); }
+        Engine.Step(Dt);
+        Assert.Equal(3, M.WaveNum);
+        for (int i = 0; i < 20 && boss.MonsterHP > 0; i++) { Shoot(boss); Engine.Step(Dt); }
+        Engine.Step(Dt);
+        Assert.Equal(0, boss.MonsterHP);
+        Assert.Equal(3, M.WaveNum);
     }
 
     // clearing the 20th wave wins: the win panel, the game over, no 21st wave
