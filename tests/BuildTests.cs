@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-// issue 2: the project's own framework classes the games rest on (pool, resources, HUD skill cool-downs, guide)
+// the project's own framework classes the games rest on (pool, resources, HUD skill cool-downs, guide)
 public class BuildTests : GameTest
 {
     [Fact]

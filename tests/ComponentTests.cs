@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// issue 13: the stand-alone components that a scene or prefab carries, each attached as its prefab would and stepped
+// the stand-alone components that a scene or prefab carries, each attached as its prefab would and stepped
 public class ComponentTests
 {
     // an asset built like the prefab, then instantiated (Awake sees the serialized fields)

@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-// issue 12: the fruit game (EndlessUi, EndlessFruitChang, EndlessFruitCreat, EndlessAnim, EndlessDongjie)
+// the fruit game (EndlessUi, EndlessFruitChang, EndlessFruitCreat, EndlessAnim, EndlessDongjie)
 public class FruitTests : GameTest
 {
     static EndlessUi Ui { get { return EndlessUi.us; } }

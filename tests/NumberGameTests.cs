@@ -4,7 +4,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-// issue 11: the number game (EquationNum, NumberLook, RunToNextEquation, NumberGameSceneUI)
+// the number game (EquationNum, NumberLook, RunToNextEquation, NumberGameSceneUI)
 public class NumberGameTests : GameTest
 {
     static EquationNum Eq { get { return EquationNum.equationNum; } }

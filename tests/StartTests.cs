@@ -6,7 +6,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-// issue 3: the start (init -> loadGame -> the app -> a game; the way back: NumberGameTests) and ARManager's boot screen
+// the start (init -> loadGame -> the app -> a game; the way back: NumberGameTests) and ARManager's boot screen
 public class StartTests : GameTest
 {
     readonly string dir = Path.Combine(Path.GetTempPath(), "arguns-test-" + Guid.NewGuid().ToString("N")) + Path.DirectorySeparatorChar;
