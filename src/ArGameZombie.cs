@@ -139,7 +139,7 @@ public class ArGameZombie : MonoBehaviour
         });
         #endregion
     }
-    void On()
+    void OnGuideComplete()
     {
     }
     // Use this for initialization
@@ -150,7 +150,7 @@ public class ArGameZombie : MonoBehaviour
         #region 初始化UI                    // 初始化UI显示
         UISceneCommonView.Instance.AddHPSkill_Init(30);
         // 教程
-        MS_GuideCtrl.Instance.StartGuide(On);
+        MS_GuideCtrl.Instance.StartGuide(OnGuideComplete);
         // 杀敌数
         UISceneCommonView.Instance.KilledCount_SetGoalKillCount(30);
         // 换枪技能

@@ -195,13 +195,13 @@ public class DefensiveTowerGameManager : MonoBehaviour
         UISceneCommonView.Instance.KilledCount_SetGoalKillCount(20);
 
         yield return new WaitForSeconds(5);
-        MS_GuideCtrl.Instance.StartGuide(On);
+        MS_GuideCtrl.Instance.StartGuide(OnGuideComplete);
 
-        InvokeRepeating("AAAA", 3, 3);
+        InvokeRepeating("SpinTowerShuijin", 3, 3);
         IsCatch = true;
     }
 
-    private void AAAA()
+    private void SpinTowerShuijin()
     {
         var v1 = Random.Range(0, 360);
         TowerShuijin.localRotation = Quaternion.Euler(TowerShuijin.eulerAngles.x, v1, TowerShuijin.eulerAngles.z);
@@ -234,7 +234,7 @@ public class DefensiveTowerGameManager : MonoBehaviour
         Shuijing.color = new Color(1, 1, 1, 1);
     }
 
-    void On()
+    void OnGuideComplete()
     {
 
     }
@@ -299,7 +299,7 @@ public class DefensiveTowerGameManager : MonoBehaviour
     }
 
     
-    private void WhichTrue()
+    private void AfterTowerDeath()
     {
 
         if (HeadTowerHp <= 0)
@@ -407,7 +407,7 @@ public class DefensiveTowerGameManager : MonoBehaviour
         if (TowerHp.fillAmount == 0 || HeadTowerHp <= 0)
         {
             HeadquartersTower.Play("death");
-            Invoke("WhichTrue", 3);
+            Invoke("AfterTowerDeath", 3);
 
             IsOver = true;
 

@@ -66,7 +66,7 @@ public class HbController : MonoBehaviour
         hitHpShow1 = GameObject.Find("hpDemage1").GetComponent<TweenAlpha>();
         hitHpShow = GameObject.Find("hpDemage").GetComponent<TweenAlpha>();
         lr = Camera.main.GetComponent<LineRenderer>();
-        MS_GuideCtrl.Instance.StartGuide(On);
+        MS_GuideCtrl.Instance.StartGuide(OnGuideComplete);
         monsterPrefebs = new HbMonsterController[3];
         for (int i = 0; i < monsterPrefebs.Length; i++)
         {
@@ -248,7 +248,7 @@ public class HbController : MonoBehaviour
         }
 
     }
-    void On()
+    void OnGuideComplete()
     {
 
     }

@@ -173,11 +173,11 @@ public class PlayerController : MonoBehaviour
         }
         SetTime(maxSeconds);
 
-        MS_GuideCtrl.Instance.StartGuide(On);
+        MS_GuideCtrl.Instance.StartGuide(OnGuideComplete);
 
     }
 
-    private void On()
+    private void OnGuideComplete()
     {
     }
 
