@@ -15,7 +15,7 @@ public class ARManager : MonoBehaviour
 
 
     private AsyncOperation async;
-    private int process = 0;
+    private int progress = 0;
 
     public GameObject loadUI;
     public UISlider us;
@@ -70,8 +70,8 @@ public class ARManager : MonoBehaviour
     {
         if (async!=null)
         {
-            process = (int)(async.progress * 100);
-            us.value = process / 100f;
+            progress = (int)(async.progress * 100);
+            us.value = progress / 100f;
         }  
     }
 

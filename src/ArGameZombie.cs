@@ -259,15 +259,15 @@ public class ArGameZombie : MonoBehaviour
         if (PlayerHp <= 0)
             return;
 
-        // y1 is the unsigned angle, 0 to 180, between facing and the source. The sign of the cross
+        // angle is the unsigned angle, 0 to 180, between facing and the source. The sign of the cross
         // product's y picks which way the indicator image turns.
-        Vector3 vec1 = obj.position - transform.position;
-        float y1 = Vector3.Angle(transform.forward, vec1);
-        float x = Vector3.Cross(transform.forward, vec1).y;
-        if (x <= 0)
+        Vector3 dir = obj.position - transform.position;
+        float angle = Vector3.Angle(transform.forward, dir);
+        float side = Vector3.Cross(transform.forward, dir).y;
+        if (side <= 0)
         {
-            print(y1);
-            HurtPic.transform.eulerAngles = new Vector3(0, 0, 360 - y1);
+            print(angle);
+            HurtPic.transform.eulerAngles = new Vector3(0, 0, 360 - angle);
             // The hide timer restarts only if the image is hidden, so hits within 0.2 s do not
             // stack coroutines.
             if (!HurtPic.activeSelf)
@@ -279,8 +279,8 @@ public class ArGameZombie : MonoBehaviour
         }
         else
         {
-            print(360-y1);
-            HurtPic.transform.eulerAngles = new Vector3(0, 0, y1);
+            print(360-angle);
+            HurtPic.transform.eulerAngles = new Vector3(0, 0, angle);
             if (!HurtPic.activeSelf)
             {
                 HurtPic.SetActive(true);

@@ -47,15 +47,15 @@ public class Bullet : MonoBehaviour {
     {
         if(other.gameObject.tag=="Monster"&&id==1)
         {
-            float Die = other.gameObject.GetComponent<Moveing>().MonsterHP; Die -= (int)((float)Aggressivity*(Random.Range(0.7f,1.3f)));
-            other.gameObject.GetComponent<Moveing>().SetMonsterHP(Die);
+            float monsterHp = other.gameObject.GetComponent<Moveing>().MonsterHP; monsterHp -= (int)(Aggressivity*(Random.Range(0.7f,1.3f)));
+            other.gameObject.GetComponent<Moveing>().SetMonsterHP(monsterHp);
             Destroy(gameObject);
         }
         if (other.gameObject.tag == "Monster" && id == 3)
         {
             GameObject mFire = Instantiate(FireSputtering, other.gameObject.transform.position, Quaternion.identity);
-            float Die = other.gameObject.GetComponent<Moveing>().MonsterHP; Die -= (int)((float)Aggressivity * (Random.Range(0.7f, 1.3f)));
-            other.gameObject.GetComponent<Moveing>().SetMonsterHP(Die);
+            float monsterHp = other.gameObject.GetComponent<Moveing>().MonsterHP; monsterHp -= (int)(Aggressivity * (Random.Range(0.7f, 1.3f)));
+            other.gameObject.GetComponent<Moveing>().SetMonsterHP(monsterHp);
             Destroy(mFire, 1.5f);
             Destroy(gameObject);
         }
@@ -71,8 +71,8 @@ public class Bullet : MonoBehaviour {
         if (other.gameObject.tag == "Monster"&&id==4)
         {
             print("-----------------");
-            float Die = other.gameObject.GetComponent<Moveing>().MonsterHP; Die -= (int)((float)Aggressivity * (Random.Range(0.7f, 1.3f)));
-            other.gameObject.GetComponent<Moveing>().SetMonsterHP(Die);
+            float monsterHp = other.gameObject.GetComponent<Moveing>().MonsterHP; monsterHp -= (int)(Aggressivity * (Random.Range(0.7f, 1.3f)));
+            other.gameObject.GetComponent<Moveing>().SetMonsterHP(monsterHp);
 
             Destroy(this.gameObject);
         }

@@ -203,8 +203,8 @@ public class DefensiveTowerGameManager : MonoBehaviour
 
     private void SpinTowerShuijin()
     {
-        var v1 = Random.Range(0, 360);
-        TowerShuijin.localRotation = Quaternion.Euler(TowerShuijin.eulerAngles.x, v1, TowerShuijin.eulerAngles.z);
+        var yaw = Random.Range(0, 360);
+        TowerShuijin.localRotation = Quaternion.Euler(TowerShuijin.eulerAngles.x, yaw, TowerShuijin.eulerAngles.z);
     }
 
     public void BeHit(float attack, bool shake = true)
@@ -275,9 +275,9 @@ public class DefensiveTowerGameManager : MonoBehaviour
             if ((_monsterDegree == (WaveNum - 1) && WaveNum == 2) || WaveNum == 10 || WaveNum == 15 || WaveNum == 20)
             {
 
-                int _vaule = Random.Range(0, BossPostion.Length);
-                GameObject boss = Instantiate(BossMonster[Random.Range(0, BossMonster.Length)], BossPostion[_vaule].position, Quaternion.identity);
-                GameObject MonsterAttack_eff = Instantiate(MonsterEff[1], BossPostion[_vaule].position, Quaternion.identity);
+                int bossPosIndex = Random.Range(0, BossPostion.Length);
+                GameObject boss = Instantiate(BossMonster[Random.Range(0, BossMonster.Length)], BossPostion[bossPosIndex].position, Quaternion.identity);
+                GameObject MonsterAttack_eff = Instantiate(MonsterEff[1], BossPostion[bossPosIndex].position, Quaternion.identity);
                 MonsterAttack_eff.transform.SetParent(boss.transform);
 
                 BossHp.fillAmount = boss.GetComponent<Moveing>().MonsterHP;
@@ -367,8 +367,8 @@ public class DefensiveTowerGameManager : MonoBehaviour
             if (hit.collider.gameObject.CompareTag("Monster"))
             {
                 print("------------------------------");
-                float Die = hit.collider.gameObject.GetComponent<Moveing>().MonsterHP; Die -= (int)(50f * (Random.Range(0.7f, 1.3f)));
-                hit.collider.gameObject.GetComponent<Moveing>().SetMonsterHP(Die);
+                float monsterHp = hit.collider.gameObject.GetComponent<Moveing>().MonsterHP; monsterHp -= (int)(50f * (Random.Range(0.7f, 1.3f)));
+                hit.collider.gameObject.GetComponent<Moveing>().SetMonsterHP(monsterHp);
 
                 GameObject TeshuEFF = Instantiate(Attacked_Eff, hit.point, Quaternion.identity);
                 Destroy(TeshuEFF, 1);
@@ -462,8 +462,8 @@ public class DefensiveTowerGameManager : MonoBehaviour
     public void ElectricTower()
     {
         if (!UISceneCommonView.Instance.AddHPSkill_BeginCD()) return;
-        int v = UnityEngine.Random.Range(0, 1000);
-        if (v >= 600)
+        int roll = UnityEngine.Random.Range(0, 1000);
+        if (roll >= 600)
             ReHP();
         GameObject eff = Instantiate(MonsterEff[2], ShowElectricTower.transform.position, Quaternion.identity);
         IsElectricOpen = true;
@@ -481,8 +481,8 @@ public class DefensiveTowerGameManager : MonoBehaviour
     public void FireTower()
     {
         if (!UISceneCommonView.Instance.SwitchGunSkill_BeginCD()) return;
-        int v = UnityEngine.Random.Range(0, 1000);
-        if (v >= 600)
+        int roll = UnityEngine.Random.Range(0, 1000);
+        if (roll >= 600)
             ReHP();
         GameObject eff = Instantiate(MonsterEff[3], ShowFireTower.transform.position, Quaternion.identity);
         IsFireOpen = true;

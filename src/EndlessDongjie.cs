@@ -5,7 +5,7 @@ public class EndlessDongjie : MonoBehaviour
 {
     public RawImage AA;
     public float alpha;
-    private Color A;
+    private Color baseColor;
     /// <summary>
     /// Set in Start, so only the most recently started instance can be reached through it.
     /// </summary>
@@ -16,7 +16,7 @@ public class EndlessDongjie : MonoBehaviour
         us = this;
         isDongjie = false;
         AA = this.gameObject.GetComponent<RawImage>();
-        A = AA.color;
+        baseColor = AA.color;
     }
     public bool isDongjie;
     private float timer = 1f;
@@ -31,7 +31,7 @@ public class EndlessDongjie : MonoBehaviour
             if (timer <= 0)
             {
                 alpha += 0.2f;
-                AA.color = new Color(A.r, A.g, A.b, alpha);
+                AA.color = new Color(baseColor.r, baseColor.g, baseColor.b, alpha);
                 timer = 0.3f;
             }
             // Set again on every frame while isDongjie is true.

@@ -176,8 +176,7 @@ public class EquationNum : MonoBehaviour
                 // Lets TweenAudio play the correct-answer clip during the transition.
                 RunToNextEquation.RTNE.IsCorrectAnswer = true;
                 //取消打对了的碰撞框
-                NumberLook NL = raycastHit.collider.gameObject.GetComponent<NumberLook>();
-                NL.EnableMesh(raycastHit.collider.transform);
+                raycastHit.collider.gameObject.GetComponent<NumberLook>().EnableMesh(raycastHit.collider.transform);
 
                 GameObject star = Instantiate(StarPS, raycastHit.collider.transform.position, Quaternion.identity);
                 Destroy(star, 2);

@@ -38,22 +38,22 @@ public class GunAK47_Warmonster : GunAK47
         Vector3 point = uCamera.WorldToScreenPoint(zxUI.position);
         point.z = 1;
         Ray ray = Camera.main.ScreenPointToRay(point);
-        RaycastHit temp;
-        if (Physics.Raycast(ray, out temp, 2000, 1 << LayerMask.NameToLayer("ABC")))
+        RaycastHit hit;
+        if (Physics.Raycast(ray, out hit, 2000, 1 << LayerMask.NameToLayer("ABC")))
         {
-            Debug.Log(temp.collider.name);
-            if (temp.collider.CompareTag("npc"))
+            Debug.Log(hit.collider.name);
+            if (hit.collider.CompareTag("npc"))
             {
-                Instantiate(hitMonsterEffcetPrefab, temp.point, Quaternion.identity);
-                temp.collider.gameObject.GetComponent<MsMonster>().Hitby((int)(Attack * UnityEngine.Random.Range(0.7f, 1.3f)));
+                Instantiate(hitMonsterEffcetPrefab, hit.point, Quaternion.identity);
+                hit.collider.gameObject.GetComponent<MsMonster>().Hitby((int)(Attack * UnityEngine.Random.Range(0.7f, 1.3f)));
             }
-            else if (temp.collider.CompareTag("gound"))
+            else if (hit.collider.CompareTag("gound"))
             {
-                Instantiate(hitGroundEffectPrefab, temp.point, Quaternion.identity);
+                Instantiate(hitGroundEffectPrefab, hit.point, Quaternion.identity);
             }
-            else if (temp.collider.CompareTag("Bucket"))
+            else if (hit.collider.CompareTag("Bucket"))
             {
-                temp.collider.GetComponent<MS_Bucket>().Explode();
+                hit.collider.GetComponent<MS_Bucket>().Explode();
             }
         }
 

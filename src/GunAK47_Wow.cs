@@ -5,7 +5,7 @@ public class GunAK47_Wow : GunAK47
 {
     private GameObject hitMonsterEffcetPrefab;
     private GameObject hitGroundEffectPrefab;
-    private GameObject bmob;
+    private GameObject explodePrefab;
     [SerializeField]
     private Camera uCamera;
 
@@ -17,7 +17,7 @@ public class GunAK47_Wow : GunAK47
         base.Awake();
         ResourcesMgr.Instance.LoadPrefab(GameType.Wow, PrefabType.Effect, "Blood_Effect", prefab => hitMonsterEffcetPrefab = prefab);
         ResourcesMgr.Instance.LoadPrefab(GameType.Wow, PrefabType.Effect, "AttackGound", prefab => hitGroundEffectPrefab = prefab);
-        ResourcesMgr.Instance.LoadPrefab(GameType.Wow, PrefabType.Effect, "Exp_Wave_06", prefab => bmob = prefab);
+        ResourcesMgr.Instance.LoadPrefab(GameType.Wow, PrefabType.Effect, "Exp_Wave_06", prefab => explodePrefab = prefab);
     }
 
     /// <summary>
@@ -33,9 +33,9 @@ public class GunAK47_Wow : GunAK47
 
         // The crosshair is projected through uCamera and the resulting screen point is cast from
         // Camera.main, so both cameras must cover the same screen.
-        Vector3 temp = uCamera.WorldToScreenPoint(zxUI.position);
-        temp.z = 1;
-        Ray ray = Camera.main.ScreenPointToRay(temp);
+        Vector3 screenPos = uCamera.WorldToScreenPoint(zxUI.position);
+        screenPos.z = 1;
+        Ray ray = Camera.main.ScreenPointToRay(screenPos);
 
         RaycastHit hit;
         // Only the first collider within 2000 units is handled, on any layer; a hit with none of
@@ -56,7 +56,7 @@ public class GunAK47_Wow : GunAK47
             else if (hit.collider.CompareTag("Bucket"))
             {
                 AudioPlayController.audioManager.PlayAudio(12);
-                Instantiate(bmob, hit.point, Quaternion.identity);
+                Instantiate(explodePrefab, hit.point, Quaternion.identity);
                 Destroy(hit.collider.gameObject);
             }
             else if (hit.collider.CompareTag("Box"))

@@ -25,9 +25,9 @@ public class GunAK47_Zombie : GunAK47
             return false;
         }
 
-        Vector3 temp = uCamera.WorldToScreenPoint(zxUI.position);
-        temp.z = 1;
-        Ray ray = Camera.main.ScreenPointToRay(temp);
+        Vector3 screenPos = uCamera.WorldToScreenPoint(zxUI.position);
+        screenPos.z = 1;
+        Ray ray = Camera.main.ScreenPointToRay(screenPos);
        
         RaycastHit hit;
         // Only colliders on the layer named ABC can be hit, so zombies, ground and barrels must

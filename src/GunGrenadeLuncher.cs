@@ -91,7 +91,7 @@ public class GunGrenadeLuncher : GunBase
         iTween.ShakePosition(Camera.main.gameObject, Vector3.up, 0.5f);
         MsZXController.zxController.PlayAnim();
         // The shell is a fresh instance rather than pooled and must carry JJBulletPlayer.
-        JJBulletPlayer temp = GameObject.Instantiate(m_BulletPrefb, m_Muzzle.transform.position, m_Muzzle.transform.rotation).GetComponent<JJBulletPlayer>();
+        JJBulletPlayer shell = GameObject.Instantiate(m_BulletPrefb, m_Muzzle.transform.position, m_Muzzle.transform.rotation).GetComponent<JJBulletPlayer>();
 
         // m_ZX is projected through the NGUI camera to a screen point, which is then cast from
         // Camera.main.
@@ -103,16 +103,16 @@ public class GunGrenadeLuncher : GunBase
         //发射射线  
         if (Physics.Raycast(mouseRay, out mouseRayHit, 10000, ~(1 << LayerMask.NameToLayer("Ignore Raycast"))))
         {
-            temp.transform.LookAt(mouseRayHit.point);
-            temp.Init(mouseRayHit.point);
+            shell.transform.LookAt(mouseRayHit.point);
+            shell.Init(mouseRayHit.point);
         }
         else
         {
             // On a miss the shell aims at a point 200 units along the ray, and Init receives
             // false.
             Vector3 point = mouseRay.GetPoint(200);
-            temp.transform.LookAt(point);
-            temp.Init(point, false);
+            shell.transform.LookAt(point);
+            shell.Init(point, false);
         }
 
 

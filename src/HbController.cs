@@ -56,7 +56,7 @@ public class HbController : MonoBehaviour
         targetPosList = posPrefebs;
         UISceneCommonView.Instance.KilledCount_SetGoalKillCount(30);
         UISceneCommonView.Instance.AddHPSkill_Init(30);
-        UISceneCommonView.Instance.SwitchGunSkill_Init(8);
+        UISceneCommonView.Instance.SwitchGunSkill_Init(ChangeGunCDTime);
         // hpDemage3 is optional. The other three overlays must exist, or GetComponent on the null
         // Find result throws.
         if (GameObject.Find("hpDemage3")) {
@@ -270,7 +270,7 @@ public class HbController : MonoBehaviour
             return;
         int monsterid = UnityEngine.Random.Range(0, monsterPrefebs.Length);
         posID = UnityEngine.Random.Range(0, targetPosList.Length);
-        HbMonsterController m = (HbMonsterController)Instantiate(monsterPrefebs[monsterid], targetPosList[posID].transform.position, Quaternion.identity);
+        HbMonsterController m = Instantiate(monsterPrefebs[monsterid], targetPosList[posID].transform.position, Quaternion.identity);
         // Spawned monsters are parented to the map so they travel with it when a stage change
         // moves the map.
         m.transform.SetParent(GameObject.Find("pingminjiao").transform);

@@ -3,7 +3,7 @@ using UnityEngine;
 public class JJBulletPlayer : MonoBehaviour
 {
     public Vector3 targetPos;
-    GameObject bmob;
+    GameObject explodePrefab;
     int id;
     bool m_Explode;
 
@@ -18,7 +18,7 @@ public class JJBulletPlayer : MonoBehaviour
         ResourcesMgr.Instance.LoadPrefab(gType, PrefabType.Effect, "Exp_Wave_06",
             (prefab) =>
             {
-                bmob = prefab;
+                explodePrefab = prefab;
             }
             );
     }
@@ -35,7 +35,7 @@ public class JJBulletPlayer : MonoBehaviour
         {
             if (m_Explode)
             {
-                Instantiate(bmob, targetPos, Quaternion.identity);
+                Instantiate(explodePrefab, targetPos, Quaternion.identity);
                 AudioPlayController.audioManager.PlayAudio(8);
             }
             Destroy(gameObject);

@@ -57,11 +57,11 @@ public class JJEnemyController : MonoBehaviour {
                 animate.SetBool("isWalk", true);
                 Quaternion rot = Quaternion.LookRotation(des - transform.position);
                 transform.rotation = Quaternion.Slerp(transform.rotation, rot, Time.deltaTime * 4);
-                Vector3 fircDir = transform.TransformDirection(Vector3.forward);
+                Vector3 forwardDir = transform.TransformDirection(Vector3.forward);
                 Vector3 toDir = des - transform.position;
-                // fircDir is unit length, so this is distance times the sine of the heading error.
+                // forwardDir is unit length, so this is distance times the sine of the heading error.
                 // At 10 units away, walking starts within about 17 degrees.
-                if (Mathf.Abs(Vector3.Cross(fircDir, toDir).y) <= 3f)
+                if (Mathf.Abs(Vector3.Cross(forwardDir, toDir).y) <= 3f)
                 {
                     transform.Translate(Vector3.forward * 5 * Time.deltaTime);
                 }
@@ -71,8 +71,8 @@ public class JJEnemyController : MonoBehaviour {
                 Vector3 direction  = new Vector3(player.transform.position.x,transform.position.y,player.transform.position.z) - transform.position;
                 Quaternion rot = Quaternion.LookRotation(direction);
                 transform.rotation = Quaternion.Slerp(transform.rotation, rot, Time.deltaTime * 4);
-                Vector3 fircDir = transform.TransformDirection(Vector3.forward);
-                if (Mathf.Abs(Vector3.Cross(fircDir, direction).y) <= 3f)
+                Vector3 forwardDir = transform.TransformDirection(Vector3.forward);
+                if (Mathf.Abs(Vector3.Cross(forwardDir, direction).y) <= 3f)
                 {
                     DidMoveToDes();
                 }

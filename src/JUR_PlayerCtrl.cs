@@ -136,11 +136,11 @@ public class JUR_PlayerCtrl : MonoBehaviour {
 	/// </summary>
 	/// <param name="_demage"></param>
 	/// <param name="_hitID">0:左右腿,1:底部,2:身体</param>
-	public void Hitby(int _demage,int _hitID,Transform abc = null)
+	public void Hitby(int _demage,int _hitID,Transform attacker = null)
 	{
 		if(curHP <= 0)
 			return ;
-		Vector3 dir = abc.position - this.transform.position;
+		Vector3 dir = attacker.position - this.transform.position;
 		float angle = Vector3.Angle(this.transform.forward,dir);
 		float jj = Vector3.Cross(this.transform.forward,dir).y;
 		if(jj<= 0)

@@ -15,7 +15,7 @@ public class LoadGameManager : MonoBehaviour
 
     private AsyncOperation async;
 
-    private int process;
+    private int progress;
     
 
     public GameObject loadUI;
@@ -140,7 +140,7 @@ public class LoadGameManager : MonoBehaviour
     {
         if (async != null)
         {
-            process = (int)(async.progress * 100);
+            progress = (int)(async.progress * 100);
         }
     }
 

@@ -213,8 +213,8 @@ public class Moveing : MonoBehaviour
                     this.gameObject.AddComponent<NavMeshObstacle>();
                     // The exit point is taken at this monster's own height, so LookAt only turns
                     // it around the vertical axis.
-                    Vector3 F = new Vector3(DefensiveTowerGameManager.us._ExitPos.position.x, this.transform.position.y, DefensiveTowerGameManager.us._ExitPos.position.z);
-                    this.gameObject.transform.LookAt(F);
+                    Vector3 lookTarget = new Vector3(DefensiveTowerGameManager.us._ExitPos.position.x, this.transform.position.y, DefensiveTowerGameManager.us._ExitPos.position.z);
+                    this.gameObject.transform.LookAt(lookTarget);
                     ShortMonster.SetBool("Idle",true);
                     RemoteAttack = true;
                 }
@@ -224,8 +224,8 @@ public class Moveing : MonoBehaviour
                 {
                     _MonsterPos.enabled = false;
                     this.gameObject.AddComponent<NavMeshObstacle>();
-                    Vector3 F = new Vector3(DefensiveTowerGameManager.us._ExitPos.position.x, this.transform.position.y, DefensiveTowerGameManager.us._ExitPos.position.z);
-                    this.gameObject.transform.LookAt(F);
+                    Vector3 lookTarget = new Vector3(DefensiveTowerGameManager.us._ExitPos.position.x, this.transform.position.y, DefensiveTowerGameManager.us._ExitPos.position.z);
+                    this.gameObject.transform.LookAt(lookTarget);
                     ShortMonster.SetBool("Idle",true);
                     ShortAttack = true;
                 }
@@ -235,8 +235,8 @@ public class Moveing : MonoBehaviour
                 {
                     _MonsterPos.enabled = false;
                     this.gameObject.AddComponent<NavMeshObstacle>();
-                    Vector3 F = new Vector3(DefensiveTowerGameManager.us._ExitPos.position.x, this.transform.position.y, DefensiveTowerGameManager.us._ExitPos.position.z);
-                    this.gameObject.transform.LookAt(F);
+                    Vector3 lookTarget = new Vector3(DefensiveTowerGameManager.us._ExitPos.position.x, this.transform.position.y, DefensiveTowerGameManager.us._ExitPos.position.z);
+                    this.gameObject.transform.LookAt(lookTarget);
                     ShortMonster.SetBool("Idle",true);
                     ShortAttack1 = true;
                 }
@@ -246,8 +246,8 @@ public class Moveing : MonoBehaviour
                 {
                     _MonsterPos.enabled = false;
                     this.gameObject.AddComponent<NavMeshObstacle>();
-                    Vector3 F = new Vector3(DefensiveTowerGameManager.us._ExitPos.position.x, this.transform.position.y, DefensiveTowerGameManager.us._ExitPos.position.z);
-                    this.gameObject.transform.LookAt(F);
+                    Vector3 lookTarget = new Vector3(DefensiveTowerGameManager.us._ExitPos.position.x, this.transform.position.y, DefensiveTowerGameManager.us._ExitPos.position.z);
+                    this.gameObject.transform.LookAt(lookTarget);
                     ShortMonster.SetBool("Idle",true);
                     BigBossAttack = true;
                 }

@@ -107,7 +107,7 @@ public class MsCreatMonster : MonoBehaviour {
             int monsterIndex = UnityEngine.Random.Range(0, monsterPrefList.Length);
             int bornIndex = UnityEngine.Random.Range(0, allRegion[currRegionIndex].NPCBornPoints.Length);
 
-            MsMonster msMonster = Instantiate(monsterPrefList[monsterIndex], allRegion[currRegionIndex].NPCBornPoints[bornIndex].position, Quaternion.identity);
+            Instantiate(monsterPrefList[monsterIndex], allRegion[currRegionIndex].NPCBornPoints[bornIndex].position, Quaternion.identity);
             currMonsterCount++;
             currRegionSpawnedCount++;
 

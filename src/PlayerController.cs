@@ -38,7 +38,7 @@ public class PlayerController : MonoBehaviour
     private bool isTurn = false;
     public Transform shootpos;
 
-    private GameObject bmob;
+    private GameObject explodePrefab;
     int turnID = 0;
 
     public GameObject zx;
@@ -103,7 +103,7 @@ public class PlayerController : MonoBehaviour
         }
         Singleton<ResourcesMgr>.Instance.LoadPrefab(gameType, PrefabType.Effect, "Blood_Effect", (prefab) => { hitMonsterEffcet = prefab; });
         Singleton<ResourcesMgr>.Instance.LoadPrefab(gameType, PrefabType.Effect, "AttackGound", (prefab) => { hitMonsterEffcetGround = prefab; });
-        Singleton<ResourcesMgr>.Instance.LoadPrefab(gameType, PrefabType.Effect, "Exp_Wave_06", (prefab) => { bmob = prefab; });
+        Singleton<ResourcesMgr>.Instance.LoadPrefab(gameType, PrefabType.Effect, "Exp_Wave_06", (prefab) => { explodePrefab = prefab; });
     }
 
     [SerializeField]
@@ -396,7 +396,7 @@ public class PlayerController : MonoBehaviour
         {
             pos.name = pos.name + "*";
 
-            GameObject go = Instantiate(jjEnemyPrefabs[Random.Range(0,jjEnemyPrefabs.Length)], pos.transform.position, Quaternion.identity) as GameObject;
+            GameObject go = Instantiate(jjEnemyPrefabs[Random.Range(0,jjEnemyPrefabs.Length)], pos.transform.position, Quaternion.identity);
             JJEnemyController enemy = go.GetComponent<JJEnemyController>();
             if (isWOW)
             {
@@ -452,8 +452,8 @@ public class PlayerController : MonoBehaviour
             UISceneCommonView.Instance.LevelOverView_Show(true, score);
         }
 
-        JJEnemyController tm = enemy.GetComponent<JJEnemyController>();
-        GameObject pos = tm.pos;
+        JJEnemyController enemyCtrl = enemy.GetComponent<JJEnemyController>();
+        GameObject pos = enemyCtrl.pos;
         if (pos != null)
         {
             pos.name = pos.name.Replace("*", string.Empty);
@@ -564,7 +564,7 @@ public class PlayerController : MonoBehaviour
             }
             else if (hit.collider.CompareTag("Bucket"))
             {
-                GameObject jisno = Instantiate(bmob, hit.point, Quaternion.identity) as GameObject;
+                Instantiate(explodePrefab, hit.point, Quaternion.identity);
                 Destroy(hit.collider.gameObject);
             }
         }

@@ -133,17 +133,17 @@ public class PlayerCtrl : MonoBehaviour
         obj.SetActive(false);
     }
 
-    public void Hurt(int damage, bool isShowEffect = true, Transform abc = null)
+    public void Hurt(int damage, bool isShowEffect = true, Transform attacker = null)
     {
         if (TkswzSceneCtrl.Instance.isGameOver)
         {
             return;
         }
 
-        print(abc);
-        if (abc != null)
+        print(attacker);
+        if (attacker != null)
         {
-            Vector3 uVector = abc.position - transform.position;
+            Vector3 uVector = attacker.position - transform.position;
             float angle = Vector3.Angle(transform.forward, uVector);
             float jiankonag = Vector3.Cross(transform.forward, uVector).y;
             if (jiankonag <= 0f)

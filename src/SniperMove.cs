@@ -40,9 +40,9 @@ public class SniperMove : MonoBehaviour {
         if (isMoving1 && !move)
         {
             Target_last = Target[_Length];
-            float Dic = Vector3.Distance(transform.position, Target_last.position);
+            float distance = Vector3.Distance(transform.position, Target_last.position);
             // A target already within 1 unit starts no leg, and isMoving1 stays set.
-            if (Dic > 1f)
+            if (distance > 1f)
             {
                 if (!PlayerController.m_PlayerController.isWOW)
                     Camera.main.GetComponent<JJGyroController>().enabled = false;
@@ -121,9 +121,9 @@ public class SniperMove : MonoBehaviour {
                 // A waypoint within 0.5 counts as passed, and the next one becomes the aim.
                 if (distanceToNext < 0.5f) moveIndex++;
 
-                float distanceToTarget1 = Vector3.Distance(followTarget.position, Target_last.transform.position);              // 之间的距离
+                float distanceToLast = Vector3.Distance(followTarget.position, Target_last.transform.position);              // 之间的距离
                 // Arriving within 0.5 ends the leg and resets the waypoint state for the next leg.
-                if (distanceToTarget1 < 0.5f)                                                           // 近的时候与某个target相撞
+                if (distanceToLast < 0.5f)                                                           // 近的时候与某个target相撞
                 {
                     move = false;
                     _Timer = 0f;
@@ -133,7 +133,7 @@ public class SniperMove : MonoBehaviour {
                     moved = false;
                 }
                 // The step is capped at the remaining distance, so it cannot overshoot the target.
-                followTarget.Translate(Vector3.forward * Mathf.Min(speed * Time.deltaTime, distanceToTarget1));          // 前进
+                followTarget.Translate(Vector3.forward * Mathf.Min(speed * Time.deltaTime, distanceToLast));          // 前进
 
                 // followTarget is what gets steered; this object only copies its position.
                 transform.position = followTarget.position;

@@ -39,7 +39,7 @@ public class TF_ObjectPool {
 
         if (result == null)
         {
-            result = GameObject.Instantiate(prefab) as GameObject;
+            result = GameObject.Instantiate(prefab);
             objectList.Add(result);
         }
 

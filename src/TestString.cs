@@ -3,10 +3,10 @@ using UnityEngine;
 public class TestString : MonoBehaviour {
 
 	void Start () {
-        string[] a=new string[2]{"1111","2222"};
-        string xxx=string.Join("|", a);
+        string[] parts=new string[2]{"1111","2222"};
+        string joined=string.Join("|", parts);
 
-        Debug.Log(xxx);
+        Debug.Log(joined);
 	}
 	
 	void test()

@@ -188,7 +188,7 @@ public class TkswzSceneCtrl : MonoBehaviour
 
         int bronposIndex = UnityEngine.Random.Range(0, bronpos.Length);
         Vector3 pos = bronpos[bronposIndex].position;
-        GameObject npc = Instantiate(monsterPrefab, pos, Quaternion.identity) as GameObject;
+        GameObject npc = Instantiate(monsterPrefab, pos, Quaternion.identity);
         npcList.Add(npc.transform);
         npc.GetComponent<NpcCtrl>().OnDie += OnNPCDie;
         UISceneCommonView.Instance.Radar_AddEnemy(npc.transform);

@@ -3,13 +3,13 @@ using UnityEngine;
 public class UGUICamera : MonoBehaviour
 {
 
-    public static UGUICamera Instacne;
+    public static UGUICamera Instance;
 
     public Camera Camera { get; private set; }
 
     void Awake()
     {
-        Instacne = this;
+        Instance = this;
         Camera = GetComponent<Camera>();
     }
 }

@@ -37,10 +37,10 @@ public class UITipView : MonoBehaviour
         int count = score / goldScore;
         count = score % goldScore != 0 ? count + 1 : count;
         SpawnGold(worldPos, count, onReach);
-        UITextTipView goldTipView = Instantiate(txtScoreTipPrefab).GetComponent<UITextTipView>();
-        goldTipView.transform.SetParent(transform, false);
-        SetUIPos(goldTipView.transform, worldPos);
-        goldTipView.Init(string.Format("+ {0}", score), (obj) =>
+        UITextTipView scoreTipView = Instantiate(txtScoreTipPrefab).GetComponent<UITextTipView>();
+        scoreTipView.transform.SetParent(transform, false);
+        SetUIPos(scoreTipView.transform, worldPos);
+        scoreTipView.Init(string.Format("+ {0}", score), (obj) =>
         {
             Destroy(obj);
         });
@@ -50,33 +50,33 @@ public class UITipView : MonoBehaviour
     {
         if (count <= 0)
             return;
-        UIGoldTipView[] UIGoldTipViews = new UIGoldTipView[count];
-        UIGoldTipView UIGoldTipView = SingletonMono<TF_ObjectPoolMgr>.Instance.Spawn(imgGoldTipPrefab).GetComponent<UIGoldTipView>();
-        UIGoldTipView.transform.SetParent(goldTarget, false);
-        SetUIPos(UIGoldTipView.transform, worldPos);
-        RectTransform uiTrans = UIGoldTipView.GetComponent<RectTransform>();
+        UIGoldTipView[] goldTipViews = new UIGoldTipView[count];
+        UIGoldTipView goldTipView = SingletonMono<TF_ObjectPoolMgr>.Instance.Spawn(imgGoldTipPrefab).GetComponent<UIGoldTipView>();
+        goldTipView.transform.SetParent(goldTarget, false);
+        SetUIPos(goldTipView.transform, worldPos);
+        RectTransform uiTrans = goldTipView.GetComponent<RectTransform>();
 
 
         //以第一个为参考系，依次生成后面的
         uiTrans.anchoredPosition = new Vector2(uiTrans.anchoredPosition.x - (count - 1) * 22.5f, uiTrans.anchoredPosition.y);
-        UIGoldTipViews[0] = UIGoldTipView;
+        goldTipViews[0] = goldTipView;
         for (int i = 1; i < count; i++)
         {
-            UIGoldTipView = SingletonMono<TF_ObjectPoolMgr>.Instance.Spawn(imgGoldTipPrefab).GetComponent<UIGoldTipView>();
-            UIGoldTipView.transform.SetParent(goldTarget, false);
-            UIGoldTipView.GetComponent<RectTransform>().anchoredPosition = new Vector2(uiTrans.anchoredPosition.x + i % 5 * goldInterval, uiTrans.anchoredPosition.y - i / 5 * goldInterval);
-            UIGoldTipViews[i] = UIGoldTipView;
+            goldTipView = SingletonMono<TF_ObjectPoolMgr>.Instance.Spawn(imgGoldTipPrefab).GetComponent<UIGoldTipView>();
+            goldTipView.transform.SetParent(goldTarget, false);
+            goldTipView.GetComponent<RectTransform>().anchoredPosition = new Vector2(uiTrans.anchoredPosition.x + i % goldCountOnline * goldInterval, uiTrans.anchoredPosition.y - i / goldCountOnline * goldInterval);
+            goldTipViews[i] = goldTipView;
         }
 
-        StartCoroutine(SetGoldAnimation(UIGoldTipViews, onReach));
+        StartCoroutine(SetGoldAnimation(goldTipViews, onReach));
     }
 
-    private IEnumerator SetGoldAnimation(UIGoldTipView[] UIGoldTipViews, Action onReach)
+    private IEnumerator SetGoldAnimation(UIGoldTipView[] goldTipViews, Action onReach)
     {
         bool initReach = false;
-        for (int i = 0; i < UIGoldTipViews.Length; i++)
+        for (int i = 0; i < goldTipViews.Length; i++)
         {
-            UIGoldTipViews[i].Init((obj) =>
+            goldTipViews[i].Init((obj) =>
             {
                 SingletonMono<TF_ObjectPoolMgr>.Instance.UnSpawn(obj);
                 AudioPlayController.audioManager.PlayAudio(24);
@@ -92,9 +92,9 @@ public class UITipView : MonoBehaviour
 
     public void SetUIPos(Transform uiTrans, Vector3 targetWorldPos)
     {
-        Vector2 viewPortPoint = Camera.main.WorldToScreenPoint(targetWorldPos);
+        Vector2 screenPoint = Camera.main.WorldToScreenPoint(targetWorldPos);
         Vector3 worldPoint;
-        if (RectTransformUtility.ScreenPointToWorldPointInRectangle(rectTrans, viewPortPoint, UGUICamera.Instacne.Camera, out worldPoint))
+        if (RectTransformUtility.ScreenPointToWorldPointInRectangle(rectTrans, screenPoint, UGUICamera.Instance.Camera, out worldPoint))
         {
             uiTrans.position = worldPoint;
         }

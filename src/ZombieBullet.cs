@@ -50,7 +50,7 @@ public class ZombieBullet : MonoBehaviour {
         {
             iTween.ShakePosition(Camera.main.transform.parent.gameObject, Vector3.right, 1f);
             AudioPlayController.audioManager.PlayAudio(12);
-            GameObject _bomb = GameObject.Instantiate(bomb,transform.position,Quaternion.identity);
+            GameObject.Instantiate(bomb,transform.position,Quaternion.identity);
             Destroy(this.gameObject);
         }
 

@@ -87,9 +87,9 @@ public class ZombieMove:MonoBehaviour {
 				Quaternion toRotation = Quaternion.LookRotation(target - transform.position);
 				transform.rotation = Quaternion.Slerp(transform.rotation, toRotation, Time.deltaTime * 4f);
 
-				Vector3 targetDir = transform.TransformDirection(Vector3.forward);
-				Vector3 Newdir = target - transform.position;
-				if(Mathf.Abs(Vector3.Cross(targetDir,Newdir).y)<=3)
+				Vector3 forwardDir = transform.TransformDirection(Vector3.forward);
+				Vector3 toTarget = target - transform.position;
+				if(Mathf.Abs(Vector3.Cross(forwardDir,toTarget).y)<=3)
 				{
 					transform.Translate(Vector3.forward*5f*Time.deltaTime);
 				}
@@ -106,9 +106,9 @@ public class ZombieMove:MonoBehaviour {
 	void Attack_Normal()
 	{
 		AudioPlayController.audioManager.PlayAudio(4);
-		var obj = GameObject.Instantiate(ArGameZombie.Player.AttackEff, Attackpos.position,Quaternion.identity) as GameObject;
+		var obj = GameObject.Instantiate(ArGameZombie.Player.AttackEff, Attackpos.position,Quaternion.identity);
 		obj.transform.SetParent (transform);
-		var effObj = GameObject.Instantiate(ArGameZombie.Player.TankBullet, Attackpos.position, AttackedPos.rotation) as GameObject;
+		var effObj = GameObject.Instantiate(ArGameZombie.Player.TankBullet, Attackpos.position, AttackedPos.rotation);
 		effObj.transform.LookAt(ArGameZombie.Player.transform.position);
 	}
 
@@ -138,7 +138,7 @@ public class ZombieMove:MonoBehaviour {
 		}
 		if (other.gameObject.CompareTag("bullet"))
 		{
-			var obj = GameObject.Instantiate(ArGameZombie.Player.UnderEff, AttackedPos.position,Quaternion.identity) as GameObject;
+			var obj = GameObject.Instantiate(ArGameZombie.Player.UnderEff, AttackedPos.position,Quaternion.identity);
 			obj.transform.SetParent (transform);
 		}
 	}
@@ -184,7 +184,7 @@ public class ZombieMove:MonoBehaviour {
 			
 			UISceneCommonView.Instance.Radar_RemoveEnemy(transform);
 			ArGameZombie.Player.KillZombienum++;
-			var obj = GameObject.Instantiate(ArGameZombie.Player.DeathEff, transform.position,Quaternion.identity) as GameObject;
+			var obj = GameObject.Instantiate(ArGameZombie.Player.DeathEff, transform.position,Quaternion.identity);
 			GameObject.Destroy(obj, 2);
 			GameObject.Instantiate(m_TankExplodePrefab, transform.position + Vector3.up, Quaternion.identity);
 			if(m_SmokeEffect != null)
