@@ -63,7 +63,7 @@ public class GunAK47 : GunBase
         m_ShootEff.SetActive(true);
         SingletonMono<TF_ObjectPoolMgr>.Instance.Spawn(m_BulletPrefb, m_Muzzle.transform.position, m_Muzzle.transform.rotation, null);
         AudioPlayController.audioManager.PlayAudio(1);
-        UISceneCommonView.Instance.BulletCount_Update((float)CurrBullet / (float)MaxBullet);
+        UISceneCommonView.Instance.BulletCount_Update((float)CurrBullet / MaxBullet);
 
 
         MsZXController.zxController.PlayAnim();

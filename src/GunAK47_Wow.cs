@@ -61,8 +61,7 @@ public class GunAK47_Wow : GunAK47
             }
             else if (hit.collider.CompareTag("Box"))
             {
-                GameObject m_Box = hit.collider.gameObject;
-                PlayerController.m_PlayerController.BoxGetShooted(m_Box, hit.point);
+                PlayerController.m_PlayerController.BoxGetShooted(hit.collider.gameObject, hit.point);
             }
         }
         return true;

@@ -426,7 +426,7 @@ public class HbController : MonoBehaviour
     void UpdateAmmo()
     {
         // The bar always shows the small gun's ammo, whichever gun is selected.
-        UISceneCommonView.Instance.BulletCount_Update((float)firstAmmo_cur / (float)firstAmmo_max);
+        UISceneCommonView.Instance.BulletCount_Update((float)firstAmmo_cur / firstAmmo_max);
     }
     void Shoot()
     {
@@ -607,7 +607,7 @@ public class HbController : MonoBehaviour
 
     void UpdateHP()
     {
-        UISceneCommonView.Instance.HPBar_Update((float)curHP / (float)maxHP);
+        UISceneCommonView.Instance.HPBar_Update((float)curHP / maxHP);
     }
     public void UpdateScore()
     {

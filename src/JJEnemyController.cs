@@ -104,7 +104,7 @@ public class JJEnemyController : MonoBehaviour {
 		blood -= demage;
 
 		// The number shown is ten times the damage taken.
-		UISceneCommonView.Instance.NewHUDText_Reduce((int)(demage*10), m_HUDHelper, null);
+		UISceneCommonView.Instance.NewHUDText_Reduce(demage*10, m_HUDHelper, null);
 		if (blood <= 0)
 		{
             UISceneCommonView.Instance.Radar_RemoveEnemy(transform);

@@ -289,10 +289,10 @@ public class MsManager : MonoBehaviour
     }
 
     private void UpdateAmmo() {
-        UISceneCommonView.Instance.BulletCount_Update((float)m_Guns[m_CurrGunIndex].CurrBullet / (float)m_Guns[m_CurrGunIndex].MaxBullet);
+        UISceneCommonView.Instance.BulletCount_Update((float)m_Guns[m_CurrGunIndex].CurrBullet / m_Guns[m_CurrGunIndex].MaxBullet);
     }
 
     private void UpdateHP() {
-        UISceneCommonView.Instance.HPBar_Update((float)curHP / (float)maxHP);
+        UISceneCommonView.Instance.HPBar_Update((float)curHP / maxHP);
     }
 }
