@@ -44,10 +44,10 @@ public class NumberGameTests : GameTest
     public void TurnedToTheRightAnswer_HidesTheNumber_CountsIt_ThenTheNextAnimationSetsANewEquation()
     {
         Load("NumberGame");
-        int c = Answer();
+        int answer = Answer();
         var counter = GameObject.Find("NumOfCorrectAnswers");
-        Shoot(c);
-        Assert.All(Num(c).GetComponentsInChildren<MeshRenderer>(), r => Assert.False(r.enabled));
+        Shoot(answer);
+        Assert.All(Num(answer).GetComponentsInChildren<MeshRenderer>(), r => Assert.False(r.enabled));
         Assert.NotNull(GameObject.Find("StarPS(Clone)"));
         Assert.NotNull(GameObject.Find("FragmentPre(Clone)"));
         Assert.Contains("[ui] NumOfCorrectAnswers: 1", Engine.Lines);
@@ -62,7 +62,7 @@ public class NumberGameTests : GameTest
         int equations = Engine.Lines.Count(l => l.StartsWith("[ui] Equation: "));
         var before = Enumerable.Range(0, 10).Select(i => Num(i).position).ToList();
         Run(2);
-        Assert.All(Num(c).GetComponentsInChildren<MeshRenderer>(), r => Assert.True(r.enabled));
+        Assert.All(Num(answer).GetComponentsInChildren<MeshRenderer>(), r => Assert.True(r.enabled));
         Assert.Equal("number3", Engine.Sounds.Last());
         Assert.True(Eq.IsShoot);
         Assert.Equal(equations + 1, Engine.Lines.Count(l => l.StartsWith("[ui] Equation: ")));
@@ -81,11 +81,11 @@ public class NumberGameTests : GameTest
         Assert.True(Eq.IsShoot);
         Assert.Equal("", Text("NumOfCorrectAnswers") + Text("NumOfErrorAnswers") + Text("NextEquation"));
 
-        int c = Answer(), wrong = (c + 1) % 10;
+        int answer = Answer(), wrong = (answer + 1) % 10;
         var place = Num(wrong).position;
         Shoot(wrong);
         Assert.Contains("[ui] NumOfErrorAnswers: 1", Engine.Lines);
-        Assert.Contains("[ui] NextEquation: 很遗憾! 正确答案是: " + c, Engine.Lines);
+        Assert.Contains("[ui] NextEquation: 很遗憾! 正确答案是: " + answer, Engine.Lines);
         Assert.Contains("Move", Calls);
         Assert.Equal(new[] { "number4", "number4", "number0" }, Engine.Sounds);
         Run(0.3f);
