@@ -98,9 +98,9 @@ public class ZombieMove:MonoBehaviour {
 
 
 
-	public void Init(PositionManager _pos)
+	public void Init(PositionManager positionManager)
 	{
-		mPositionManager = _pos;
+		mPositionManager = positionManager;
 	}
 
 	void Attack_Normal()
